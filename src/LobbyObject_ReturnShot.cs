@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder with no behaviour.
+/// </summary>
+public class LobbyObject_ReturnShot : MonoBehaviour
+{
+	private void Start()
+	{
+
+	}
+
+	private void Update()
+	{
+
+	}
+}
