@@ -7,7 +7,9 @@ public enum G_State : int
 {
     Title = 0,
     Game = 1,
-    Train = 2
+    Train = 2,
+    Lobby = 3,
+    InGame = 4
 }
 
 /// <summary>
@@ -177,14 +179,14 @@ public class GameManager : MonoBehaviour
     //                           연동 DATA
     //===================================================================
 
-    private Info_TimeAttack selected_TimeAttack = null;
+    private Info_TimeAttack selected_TimeAttack = Info_TimeAttack.NONE;
     public static Info_TimeAttack D_TimeAttack
     {
         get { return instance.selected_TimeAttack; }
         set { instance.selected_TimeAttack = value; }
     }
 
-    private Info_MonsterFest selected_MonsterFest = null;
+    private Info_MonsterFest selected_MonsterFest = Info_MonsterFest.NONE;
     public static Info_MonsterFest D_MonsterFest
     {
         get { return instance.selected_MonsterFest; }

@@ -252,7 +252,7 @@ public class GetItemPanel : MonoBehaviour
 			}
 		}
 
-		UI_Manager.Instance.SetCurtain(true, index: 1);
+		UI_Manager.Instance.SetCurtain(true, _Layer: 1);
 
 		gameObject.SetActive(false);
 

@@ -14,7 +14,7 @@ public class InGameUI : MonoBehaviour
 			return;
 		IsOn = true;
 
-		UI_Manager.Instance.SetCurtain(true, index: 3);
+		UI_Manager.Instance.SetCurtain(true, _Layer: 3);
 		gameObject.SetActive(true);
 	}
 	public virtual void Hide()
@@ -23,7 +23,7 @@ public class InGameUI : MonoBehaviour
 			return;
 		IsOn = false;
 
-		UI_Manager.Instance.SetCurtain(false, index: 0);
+		UI_Manager.Instance.SetCurtain(false, _Layer: 0);
 		gameObject.SetActive(false);
 	}
 }

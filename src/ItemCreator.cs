@@ -418,14 +418,14 @@ public class ItemCreator
         DisassembleResultData result = new DisassembleResultData();
         GetRandomRefinedSoul(grade, ref result);
 
-        UI_Manager.Instance.Pnl_GetItem.ShowGetItem_Soul(result);
+        UI_Manager.Instance.Pnl_GetItem.ShowGetItem_Soul(result, GetPath.ShopBox);
     }
     public static void OpenRandomBox_Parts(ShopData data)
     {
         int value = Random.Range(GameSetting.Min_BoxParts, GameSetting.Max_BoxParts + 1);
         DataManager.User_Parts += value;
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
-        UI_Manager.Instance.Pnl_GetItem.ShowGetItem_Soul(0, 0, 0, value);
+        UI_Manager.Instance.Pnl_GetItem.ShowGetItem_Soul(0, 0, 0, value, GetPath.ShopBox);
     }
     #endregion
     /// <summary>

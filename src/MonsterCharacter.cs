@@ -110,7 +110,7 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
     private DirectionMob nowDir = DirectionMob.Left;
     #endregion
     #region ATTACK
-    private DamageData DamagedData = new DamageData(isData: true);
+    private DamageData DamagedData = new DamageData(notmiss: true);
     #endregion
     #region SKILL
     protected bool readyMSC;
@@ -247,7 +247,7 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
             // Absorption turns damage into healing, which the MAX_HP clamp below keeps from
             // overhealing.
             if (Buff_Absorption) _dmgVal = -_dmgVal;
-            _dmgVal *= BMR.Instance.Status_Skill.GetBuffValue(key: item.Key);
+            _dmgVal *= BMR.Instance.Status_Skill.GetBuffValue(_T: item.Key);
 
             DamagedData.AddDamageData(item.Key, _dmgVal);
             // A miss still records the values for the text path but never changes HP.
@@ -678,7 +678,7 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
                 break;
             case MonsterSkill.Absorption:
                 SFX.PlaySFX("boss_skill");
-                SkillApply(MonsterSkill.Invincible, 5f);
+                SkillApply(MonsterSkill.Absorption, 5f);
                 break;
         }
     }

@@ -232,7 +232,7 @@ public class MonsterSpawner : MonoBehaviour
 
 
         //소환 시작
-        if (State != MonsterSpawnerState.READY) State = MonsterSpawnerState.START;        //소환 코루틴 State값변경
+        if (State == MonsterSpawnerState.READY) State = MonsterSpawnerState.START;        //소환 코루틴 State값변경
         GameManager.IsPlaying = true;
 
         // Runs waves 1 through TotalWave. WaveCount advances only after a wave has been started.
@@ -296,7 +296,7 @@ public class MonsterSpawner : MonoBehaviour
 
 
         //소환 시작
-        if (State != MonsterSpawnerState.READY) State = MonsterSpawnerState.START;        //소환 코루틴 State값변경
+        if (State == MonsterSpawnerState.READY) State = MonsterSpawnerState.START;        //소환 코루틴 State값변경
         GameManager.IsPlaying = true;
 
         // Endless loop that replays waves 1 to TotalWave until IsPlaying turns false, reloading

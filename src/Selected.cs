@@ -91,7 +91,7 @@ public class Selected
         }
     }
 
-    public static void Select_BMR(bool _Select, SCV_InvenSlot _Slot)
+    public static void Select_BMR(bool _Select, SCV_InvenSlot _Slot = null)
     {
         onBMR = _Select;
 

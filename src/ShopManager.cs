@@ -165,7 +165,7 @@ public class ShopManager : MonoBehaviour {
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
 
         // 인벤토리 패널이 켜져있을 경우
-        if(UI_Manager.Instance.NowOn_LobbyPanel == LobbyPanelType.Inventory) {
+        if(UI_Manager.Instance.NowOn_LobbyPanel == LobbyPanel.InventoryPanel) {
             // Only an open inventory panel is updated live, so the visible slots match the new
             // size.
             UI_Manager.Instance.Pnl_Inventory.Add_OneEmptySlot();

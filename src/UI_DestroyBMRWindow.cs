@@ -59,7 +59,7 @@ public class UI_DestroyBMRWindow : MonoBehaviour
 			SFX.Play_SFX_UI("ui_sell");
 			ItemCreator.SellBMR(Selected.Bmr_rawData);
 			UI_Manager.Instance.Set_SelectSlotMarker(false, null);
-			UI_MsgWindow.Instance.ShowMsgLabel(DB.DB_TextData["#sell_ok"], 1f, playSfx: true);
+			UI_MsgWindow.Instance.ShowMsgLabel(DB.DB_TextData["#sell_ok"], 1f, _EventSystemCtrl: true);
 			InvenPnl.Refresh_AfterSell();
 			base.gameObject.SetActive(false);
 		}, null, 400f, 300f);

@@ -123,7 +123,7 @@ public class UI_ResultPanel : InGameUI {
         // active button || auto
         bool AutoClearNext = false;
 
-        if (GameManager.GameMode == GameMode.NomalGame)
+        if (GameManager.GameMode == G_GameMode.STANDARD)
         {
             // Only a stage clear in normal mode, with no active tutorial, starts the countdown.
             AutoClearNext = _result == G_ResultType.StageClear;

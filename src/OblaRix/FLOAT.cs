@@ -120,7 +120,7 @@ namespace OblaRix
         }
         public static implicit operator LONG(FLOAT value)
         {
-            return new LONG(value.Value);
+            return new LONG((long)value.Value);
         }
 
         public static explicit operator FLOAT(INT value)

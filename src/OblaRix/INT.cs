@@ -33,7 +33,7 @@ namespace OblaRix
         /// Expects json[0] to hold at least four stored, already scrambled bytes and json[1] the
         /// hidden byte; the byte casts keep only the low eight bits.
         /// </summary>
-        public INT(CyneRen.JSONNode json)
+        public INT(WB_Json.JSONNode json)
         {
             this.rD = new byte[4];
             for (int i = 0; i < rD.Length; i++)

@@ -3,13 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Scene singleton holding transforms that other code uses as anchors and pool roots.
 /// </summary>
-public class TrHandler : MonoBehaviour
+public class ObjTr : MonoBehaviour
 {
     #region Instance
 
-    private static TrHandler instance;
+    private static ObjTr instance;
 
-    public static TrHandler Instance
+    public static ObjTr Instance
     {
         get
         {

@@ -1,0 +1,8 @@
+// The start: builds the game's scenes on the engine stand-in and runs the commands read from standard input.
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,176 @@
+// Stand-in for UnityEngine.UI, UnityEngine.Events and UnityEngine.EventSystems: controls hold their values and
+// fire their events; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public int pixelDragThreshold = 10;
+        public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
+    }
+
+    public class EventTrigger : MonoBehaviour { }
+}
+
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = "";
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Image image { get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); } set { } }
+    }
+
+    public class Button : Selectable, IClonedComponent
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        void IClonedComponent.AfterClone() { onClick = new ButtonClickedEvent(); }
+    }
+
+    public class Toggle : Selectable, IClonedComponent
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool on;
+        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        void IClonedComponent.AfterClone() { onValueChanged = new ToggleEvent(); }
+    }
+
+    public class Slider : Selectable, IClonedComponent
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue = 0, maxValue = 1;
+        private float v;
+        public float value
+        {
+            get { return v; }
+            set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(n); }
+        }
+        void IClonedComponent.AfterClone() { onValueChanged = new SliderEvent(); }
+    }
+
+    public class Dropdown : Selectable, IClonedComponent
+    {
+        public class OptionData
+        {
+            public string text;
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+        }
+        public class DropdownEvent : UnityEvent<int> { }
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        public List<OptionData> options = new List<OptionData>();
+        public Text captionText;
+        private int v;
+        public int value { get { return v; } set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
+        void IClonedComponent.AfterClone() { onValueChanged = new DropdownEvent(); }
+    }
+
+    public class InputField : Selectable, IClonedComponent
+    {
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        private string t = "";
+        public string text { get { return t; } set { string n = value ?? ""; if (n == t) return; t = n; onValueChanged.Invoke(n); } }
+        void IClonedComponent.AfterClone() { onEndEdit = new SubmitEvent(); onValueChanged = new OnChangeEvent(); }
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    /// <summary>A blank atlas: every sprite it is asked for is a blank placeholder of that name.</summary>
+    public class SpriteAtlas : Object
+    {
+        private readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+        public Sprite GetSprite(string name)
+        {
+            if (name == null) return null;
+            if (!sprites.TryGetValue(name, out var s)) sprites[name] = s = new Sprite { name = name };
+            return s;
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene { public int buildIndex; }
+
+    public static class SceneManager
+    {
+        /// <summary>Destroys the scene's objects but those kept with DontDestroyOnLoad, then builds scene i.</summary>
+        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
+        public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.SceneIndex }; }
+    }
+}
+
+namespace UnityEditor
+{
+    /// <summary>Nothing of the editor is used; this marker lets `using UnityEditor;` resolve.</summary>
+    internal static class NamespaceMarker { }
+}
