@@ -3,6 +3,9 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        GameHost.Start();
+        GameHost.RunAll(System.Console.In);
+        GameHost.Stop();
         return 0;
     }
 }

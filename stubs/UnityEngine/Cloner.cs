@@ -22,11 +22,11 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
             foreach (var t in chain)
             {
-                if (IsEngineType(t) && typeof(Object).IsAssignableFrom(t)) continue;
+                if (t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                 foreach (var f in t.GetFields(All))
                 {
-                    if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && !IsEngineType(t)) continue;
                     yield return f;
                 }
             }
@@ -76,7 +76,6 @@ namespace UnityEngine
                     nc = (Component)c.CloneShallow();
                     nc.destroyed = false;
                     if (nc is MonoBehaviour nm) { nm.awoken = false; nm.started = false; }
-                    (nc as IClonedComponent)?.AfterClone();
                 }
                 else nc = (Component)Activator.CreateInstance(c.GetType());
                 nc.gameObject = g;
@@ -98,8 +97,12 @@ namespace UnityEngine
             if (IsEngineType(src.GetType()))
             {
                 foreach (var f in src.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
                     if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(src) is Object o && map.TryGetValue(o, out var m))
                         f.SetValue(dst, m);
+                    else if (f.GetValue(src) is UnityEngine.Events.UnityEventBase ev)
+                        f.SetValue(dst, ev.CloneFor(t => t != null && map.TryGetValue(t, out var mt) ? mt : t));
+                }
                 return;
             }
             foreach (var f in SerializedFields(src.GetType()))
@@ -112,7 +115,7 @@ namespace UnityEngine
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
             Type t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string || depth > 8) return value;
-            if (value is Array a)
+            if (value is Array a && a.Rank == 1)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++) na.SetValue(Copy(a.GetValue(i), t.GetElementType(), map, depth + 1), i);
@@ -124,7 +127,7 @@ namespace UnityEngine
                 foreach (var item in (IList)value) nl.Add(Copy(item, t.GetGenericArguments()[0], map, depth + 1));
                 return nl;
             }
-            if (t.IsValueType || !t.IsSerializable || IsEngineType(t)) return value;
+            if (t.IsValueType || t.GetCustomAttribute<SerializableAttribute>() == null || IsEngineType(t)) return value;
             object copy;
             try { copy = Activator.CreateInstance(t, true); } catch { return value; }
             foreach (var f in SerializedFields(t)) f.SetValue(copy, Copy(f.GetValue(value), f.FieldType, map, depth + 1));
@@ -132,10 +135,11 @@ namespace UnityEngine
         }
     }
 
-    internal interface IClonedComponent { void AfterClone(); }
-
     internal static class Wiring
     {
+        /// <summary>Fields the scene or prefab leaves empty on purpose: the code sets them at run time.</summary>
+        internal static readonly HashSet<(Component, string)> Empty = new HashSet<(Component, string)>();
+
         /// <summary>Fills a game component's null inspector fields the way its scene or prefab would have.</summary>
         public static void Fill(Component c, List<GameObject> roots, int depth = 0)
         {
@@ -143,11 +147,15 @@ namespace UnityEngine
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
+                if (f.GetCustomAttribute<HideInInspector>() != null || Cloner.IsEngineType(f.DeclaringType) || Empty.Contains((c, f.Name))) continue;
+                if (f.GetValue(c) == null && ft.IsClass && !ft.IsAbstract && ft.GetCustomAttribute<SerializableAttribute>() != null
+                    && !typeof(Object).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(ft));
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if ((f.GetValue(c) as Object) is null) f.SetValue(c, Find(c, ft, f.Name, roots, depth));
                 }
-                else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a)
+                else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a)
                 {
                     for (int i = 0; i < a.Length; i++)
                         if ((a.GetValue(i) as Object) is null) a.SetValue(Find(c, ft.GetElementType(), f.Name + i, roots, depth), i);
@@ -167,7 +175,9 @@ namespace UnityEngine
             {
                 var same = owner.gameObject.GetComponent(type);
                 if (same != null) return same;
-                if (!Cloner.IsEngineType(type))
+                Type engineBase = type;
+                while (!Cloner.IsEngineType(engineBase)) engineBase = engineBase.BaseType;
+                if (engineBase == typeof(MonoBehaviour))
                     foreach (var r in roots)
                     {
                         var found = r.GetComponentsInChildren<Component>(true).FirstOrDefault(x => type.IsInstanceOfType(x));

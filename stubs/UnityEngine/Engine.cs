@@ -9,6 +9,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> Live = new List<GameObject>();
+        /// <summary>Every object of the running scenes, prefab templates left out.</summary>
+        public static IReadOnlyList<GameObject> Objects { get { return Live; } }
         private static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         private static readonly List<(Object obj, float at)> toDestroy = new List<(Object, float)>();
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -29,12 +31,16 @@ namespace UnityEngine
 
         public static void BeginBuild() { Building = true; buildFrom = Live.Count; }
 
+        /// <summary>The field stays empty, as the scene left it: the code sets it at run time.</summary>
+        public static void LeaveEmpty(Component c, string field) { Wiring.Empty.Add((c, field)); }
+
         /// <summary>Fills the inspector fields of what was built, then wakes it as a scene load does.</summary>
         public static void EndBuild()
         {
             var built = Live.Skip(buildFrom).ToList();
             var roots = built.Select(g => g.transform.root.gameObject).Distinct().ToList();
             foreach (var g in built.ToList()) foreach (var c in g.components.ToList()) Wiring.Fill(c, roots);
+            Wiring.Empty.Clear();
             Building = false;
             var all = Live.Skip(buildFrom).ToList();
             foreach (var g in all)
@@ -205,7 +211,7 @@ namespace UnityEngine
             }
             invokes.RemoveAll(i => i.target == null);
             Input.EndFrame();
-            if (pendingScene >= 0) { int i = pendingScene; pendingScene = -1; DoLoadScene(i); }
+            if (pendingScene >= 0 && Time.realtimeSinceStartup >= pendingAt - 1e-5f) { int i = pendingScene; pendingScene = -1; DoLoadScene(i); }
         }
 
         /// <summary>Runs frames for the given seconds of game time (unscaled frames of 0.02 s).</summary>
@@ -216,8 +222,11 @@ namespace UnityEngine
         }
 
         private static int pendingScene = -1;
+        private static float pendingAt;
+        /// <summary>How long a scene load takes, in frames' real time; the old scene runs on meanwhile.</summary>
+        public static float SceneLoadSeconds;
 
-        internal static void LoadScene(int index) { pendingScene = index; }
+        internal static void LoadScene(int index) { pendingScene = index; pendingAt = Time.realtimeSinceStartup + SceneLoadSeconds; }
 
         private static void DoLoadScene(int index)
         {
@@ -238,9 +247,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and setting, for a fresh start in the same process.</summary>
         public static void Reset()
         {
+            Building = false;
+            foreach (var g in Live.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             Live.Clear(); toStart.Clear(); toDestroy.Clear(); invokes.Clear();
             fixedAccum = 0; pendingScene = -1; QuitRequested = false; Building = false; SceneIndex = 0;
-            Time.Reset(); Input.Reset(); Physics2D.Reset(); PlayerPrefs.Reload(); Resources.Reset();
+            Time.Reset(); Input.Reset(); Random.Reseed(); Physics2D.Reset(); PlayerPrefs.Reload(); Resources.Reset();
             Camera.mainCamera = null;
         }
     }

@@ -181,6 +181,7 @@ namespace UnityEngine
         }
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
+        internal static void Reseed() { rng = NewRng(); }
         /// <summary>Max is exclusive, as in Unity; an empty range gives min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Max is inclusive, as in Unity.</summary>

@@ -229,15 +229,23 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer { }
 
+    /// <summary>Keeps its parameters. A change of parameter plays the state's clip, whose animation events
+    /// (the method names in events, from the prefab file) go to the object at once.</summary>
     public class Animator : Behaviour
     {
         public float speed = 1;
-        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public string[] events = new string[0];
+        private Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private void Set(string name, object value)
+        {
+            parameters = new Dictionary<string, object>(parameters) { [name] = value };
+            foreach (var e in events) gameObject.SendMessage(e, null, SendMessageOptions.DontRequireReceiver);
+        }
+        public void SetBool(string name, bool value) { Set(name, value); }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetInteger(string name, int value) { Set(name, value); }
+        public void SetFloat(string name, float value) { Set(name, value); }
+        public void SetTrigger(string name) { Set(name, true); }
         public void ResetTrigger(string name) { parameters.Remove(name); }
         public void Play(string state) { }
     }

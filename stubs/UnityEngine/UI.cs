@@ -2,6 +2,7 @@
 // fire their events; nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
@@ -9,22 +10,49 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    /// <summary>Holds the persistent calls a scene or prefab gives an event: a target object, a method name, arguments.</summary>
+    public abstract class UnityEventBase
+    {
+        internal List<(Object target, string method, object[] args)> persistent = new List<(Object, string, object[])>();
+
+        internal void AddPersistent(Object target, string method, object[] args) { persistent.Add((target, method, args)); }
+
+        internal void InvokePersistent(object dynamicArg, bool hasArg)
+        {
+            foreach (var (target, method, args) in persistent.ToArray())
+            {
+                if (target == null) continue;
+                var m = target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (args.Length > 0 ? args.Length : hasArg ? 1 : 0));
+                m?.Invoke(target, args.Length > 0 ? args : hasArg ? new[] { dynamicArg } : null);
+            }
+        }
+
+        /// <summary>The copy an instantiated object gets: its persistent calls re-pointed, no run-time listeners.</summary>
+        internal UnityEventBase CloneFor(Func<Object, Object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (var (target, method, args) in persistent) copy.persistent.Add((map(target), method, args));
+            return copy;
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); InvokePersistent(null, false); }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); InvokePersistent(arg, true); }
     }
 }
 
@@ -83,23 +111,21 @@ namespace UnityEngine.UI
         public Image image { get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); } set { } }
     }
 
-    public class Button : Selectable, IClonedComponent
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        void IClonedComponent.AfterClone() { onClick = new ButtonClickedEvent(); }
     }
 
-    public class Toggle : Selectable, IClonedComponent
+    public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         private bool on;
         public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        void IClonedComponent.AfterClone() { onValueChanged = new ToggleEvent(); }
     }
 
-    public class Slider : Selectable, IClonedComponent
+    public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
@@ -110,10 +136,9 @@ namespace UnityEngine.UI
             get { return v; }
             set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(n); }
         }
-        void IClonedComponent.AfterClone() { onValueChanged = new SliderEvent(); }
     }
 
-    public class Dropdown : Selectable, IClonedComponent
+    public class Dropdown : Selectable
     {
         public class OptionData
         {
@@ -127,10 +152,9 @@ namespace UnityEngine.UI
         public Text captionText;
         private int v;
         public int value { get { return v; } set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
-        void IClonedComponent.AfterClone() { onValueChanged = new DropdownEvent(); }
     }
 
-    public class InputField : Selectable, IClonedComponent
+    public class InputField : Selectable
     {
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
@@ -138,7 +162,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         private string t = "";
         public string text { get { return t; } set { string n = value ?? ""; if (n == t) return; t = n; onValueChanged.Invoke(n); } }
-        void IClonedComponent.AfterClone() { onEndEdit = new SubmitEvent(); onValueChanged = new OnChangeEvent(); }
     }
 }
 
