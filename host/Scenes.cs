@@ -9,10 +9,10 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const int LayerBMR = 8, LayerMonster = 12;
-    public const float CellSize = 0.7f;
+    public const float CellSize = 7f;
     /// <summary>A scene load takes this long, as on a device; scene 0's notice shows meanwhile.</summary>
     public const float LoadSeconds = 2f;
-    public static readonly Vector3 FieldCenter = new Vector3(0, 0.5f, 0);
+    public static readonly Vector3 FieldCenter = new Vector3(0, 5f, 0);
 
     public static void Build(int index)
     {
@@ -80,15 +80,16 @@ public static class Scenes
                 At(x.ToString() + y, field, FieldCenter.x + (x - 4) * CellSize, FieldCenter.y + (y - 4) * CellSize).gameObject.AddComponent<Cell>();
         objTr.tr_FieldCells = field;
         objTr.tr_CenterPoint = At("CenterPoint", objTr.transform, FieldCenter.x, FieldCenter.y);
-        objTr.tr_StartZone = At("StartZone", objTr.transform, 0, -4.5f);
+        objTr.tr_StartZone = At("StartZone", objTr.transform, 0, -45f);
         var zone = Add<BoxCollider2D>("CtrlClickZone", inGame.transform);
-        zone.size = new Vector2(7.2f, 10f);
+        zone.size = new Vector2(72f, 100f);
         zone.isTrigger = true;
         zone.transform.position = new Vector3(0, 0, -1);
         zone.gameObject.AddComponent<CtrlClickZone>();
 
         var cam = Add<Camera>("Main Camera");
         cam.tag = "MainCamera";
+        cam.orthographicSize = 64;
         cam.transform.position = new Vector3(0, 0, -10);
         var mainCam = cam.gameObject.AddComponent<MainCam>();
         mainCam.Position = new[] { At("CamPos_InGame", null, 0, 0), At("CamPos_Lobby", null, 100, 0) };
@@ -127,9 +128,9 @@ public static class Scenes
         var bmr = Obj("BMR", inGame.transform);
         bmr.layer = LayerBMR;
         bmr.transform.position = objTr.tr_StartZone.position;
-        bmr.AddComponent<BMR>();
+        bmr.AddComponent<BMR>().isRest = true;
         bmr.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        bmr.GetComponent<CircleCollider2D>().radius = 0.35f;
+        bmr.GetComponent<CircleCollider2D>().radius = 3.5f;
         Add<SpriteRenderer>("Sprite", bmr.transform);
         var effector = Add<BMR_Effector>("Effector", bmr.transform);
         Engine.LeaveEmpty(effector, "nowEffectObj");

@@ -69,8 +69,5 @@ public class BMR_Ctrl : MonoBehaviour
     public void Button_AutoFire()
     {
         isAutoFire = !isAutoFire;
-
-        if (isAutoFire && BMR.Instance.isRest)
-            ThrowToCenterPoint();
     }
 }

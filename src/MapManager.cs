@@ -30,6 +30,29 @@ public class MapManager : MonoBehaviour
         instance = null;
     }
 
+    /// <summary>
+    /// Monsters walking out over an edge of the field turn back.
+    /// </summary>
+    void FixedUpdate()
+    {
+        if (Cell[0, 0] == null || GameManager.IsPlaying == false)
+            return;
+
+        Vector3 min = Cell[0, 0].transform.position;
+        Vector3 max = Cell[GameSetting.Cell_MaxWidth - 1, GameSetting.Cell_MaxHeight - 1].transform.position;
+
+        for (int i = 0; i < MonsterList.LiveMonsterList.Count; i++)
+        {
+            MonsterCharacter mob = MonsterList.LiveMonsterList[i];
+            Vector3 pos = mob.RootObject.m_Transform.position;
+
+            if ((pos.x < min.x && mob.moveDir.x < 0f) || (pos.x > max.x && mob.moveDir.x > 0f))
+                mob.MoveDirectionInvert(false);
+            if ((pos.y < min.y && mob.moveDir.y < 0f) || (pos.y > max.y && mob.moveDir.y > 0f))
+                mob.MoveDirectionInvert(true);
+        }
+    }
+
     public void Init()
     {
         AppLoading.Instance.LoadStart(THIS);
