@@ -172,6 +172,8 @@ public static class Scenes
         ui.Pnl_TopInfo = Add<UI_TopLobbyInfo>("TopInfo", lobby);
         ui.Pnl_TopInfo.img_SkillIcons = new Image[3];
         ui.Pnl_TopInfo.MoneyInfo = new Text[3];
+        ui.Pnl_TopInfo.txt_Skill = Add<UIText>("txt_Skill", ui.Pnl_TopInfo.transform);
+        ui.Pnl_TopInfo.txt_Skill.text = "Lv {lv}";
 
         var inventory = Add<UI_Panel_Inventory>("Pnl_Inventory", lobby, false);
         inventory.obj_TapChangeButton = new GameObject[2];
@@ -186,6 +188,8 @@ public static class Scenes
         inventory.Skills_InfoTxt = new Text[3];
         inventory.Skills_InfoPerc = new Text[3];
         inventory.NullSlot = new Transform[0];
+        inventory.BmrBasicInfo_L = Add<UIText>("BmrBasicInfo_L", inventory.transform);
+        inventory.BmrBasicInfo_L.text = "{lv} | {grade} | {rarity}";
         Add<UI_DestroyBMRWindow>("DestroyBMRWindow", inventory.transform, false).txt_VriableValue = new Text[2];
 
         var combine = Add<UI_Panel_Combine>("Pnl_Combine", lobby, false);
@@ -233,7 +237,9 @@ public static class Scenes
         info.txt_EarnItems = new Text[3];
         info.BuffList = new GameObject[5];
         Add<UI_InGameMenu>("Pnl_InGameMenu", inGameMenu, false);
-        Add<UI_ResultPanel>("Pnl_GameResult", inGameMenu, false);
+        var result = Add<UI_ResultPanel>("Pnl_GameResult", inGameMenu, false);
+        result.resultPlayTime = Add<UIText>("resultPlayTime", result.transform);
+        result.resultPlayTime.text = "{H}:{M}:{S}";
 
         var getItem = Add<GetItemPanel>("Pnl_GetItem", canvas, false);
         getItem.Sprite_BoxAnim = new Sprite[5];

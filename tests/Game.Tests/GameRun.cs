@@ -49,3 +49,38 @@ public sealed class GameRun : IDisposable
         Assert.DoesNotContain(Lines, l => l.StartsWith("error:") || l.Contains("Exception"));
     }
 }
+
+public static class Play
+{
+    /// <summary>A profile whose tutorials are done, so play starts at once.</summary>
+    public static string TutorialDone()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(path, "{\"TUTORIAL_BATTLE\":1,\"TUTORIAL_INVEN\":1,\"TUTORIAL_COMBINE\":1,\"TUTORIAL_SHOP\":1,\"TUTORIAL_OPTION\":1}");
+        return path;
+    }
+
+    /// <summary>Presses on the field at a world point and releases there: aim and throw.</summary>
+    public static void ThrowAt(this GameRun run, UnityEngine.Vector3 world)
+    {
+        var s = UnityEngine.Camera.main.WorldToScreenPoint(world);
+        run.Do($"down {s.x} {s.y}", $"up {s.x} {s.y}");
+    }
+
+    /// <summary>Starts the selected mode's round from the lobby and waits out the ready count.</summary>
+    public static void StartRound(this GameRun run)
+    {
+        run.Do("press UI_GameStartMenu.Btn_SelectMode", "press ModePanel.Button_GameStart", "wait 7");
+    }
+
+    /// <summary>Throws at the monsters until the round ends or the time given runs out.</summary>
+    public static void Hunt(this GameRun run, float seconds)
+    {
+        for (float t = 0; t < seconds && GameManager.IsPlaying; t += 0.5f)
+        {
+            if (BMR.Instance.throw_Ready && MonsterList.Count > 0)
+                run.ThrowAt(MonsterList.LiveMonsterList[0].transform.position);
+            run.Do("wait 0.5");
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+    const string Result = "Canvas/CanvasLayer3/Pnl_GameResult/resultTxt";
+    const string Gold = "Canvas/CanvasLayer1/TopInfo/MoneyInfo0";
+
+    [Fact]
+    public void AStandardRoundIsClearedAndItsRewardsReachTheAccount()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            run.StartRound();
+            Assert.Equal("Stage 1", run.Text("Canvas/CanvasLayer2/Pnl_InGameInfo/txt_GameInfo"));
+            run.Hunt(80);
+            Assert.Equal(0, MonsterList.Count);
+            string earned = run.Text(Result).Split(" | ")[0];
+            Assert.NotEqual("0", earned);
+            Assert.Equal(1, (int)DataManager.User_ScoreInfo.Standard_MaxStage);
+            run.Do("press UI_Manager.Btn_InGame_ExitToLobby false", "wait 3");
+            Assert.Equal(earned, run.Text(Gold));
+        }
+    }
+
+    [Fact]
+    public void ARoundWithoutThrowsFailsWhenTheTimeRunsOut()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            run.StartRound();
+            run.Do("wait 80");
+            Assert.False(GameManager.IsPlaying);
+            Assert.Equal(0, (int)DataManager.User_ScoreInfo.Standard_MaxStage);
+            Assert.NotNull(run.Text(Result));
+            Assert.DoesNotMatch("^[1-9]", run.Text(Result));
+        }
+    }
+
+    [Fact]
+    public void DamageFallsByTheResistanceOfItsOwnTypeAndCriticalsMultiplyIt()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            run.StartRound();
+            var mob = MonsterList.LiveMonsterList[0];
+            var hit = new DamageData(true);
+            hit.AddDamageData(mob.RegT, 1);
+            hit.Per_Cri = 0f;
+            hit.Dmg_Cri = 2f;
+            float hp = mob.HP;
+            mob.DamagedByBMR(hit);
+            Assert.Equal(1 * (1 - mob.RegV), hp - mob.HP, 3);
+            hit.Per_Cri = 100f;
+            hp = mob.HP;
+            mob.DamagedByBMR(hit);
+            Assert.Equal(2 * (1 - mob.RegV), hp - mob.HP, 3);
+        }
+    }
+}
