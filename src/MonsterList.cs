@@ -60,7 +60,7 @@ public class MonsterList : MonoBehaviour
         // stage.
         yield return Timing.WaitUntilDone(WAIT_MOB_ZERO);
         // 몬스터 스포너가 이벤트 등으로 강제 종료됬을 시 처리
-        if (MobSpawner.State == MonsterSpawnerState.INIT)
+        if (MobSpawner.State == MonsterSpawnerState.OFF)
         {
             Timing.KillCoroutines(CoroutineKeyward.TAG_MOB_LIST);
             yield return Timing.WaitForOneFrame;
