@@ -142,7 +142,11 @@ public static class Scenes
 
         BuildUI();
 
-        Add<Dev_Editor>("Dev_Editor", GameObject.Find("Canvas")?.transform);
+        var dev = Add<Dev_Editor>("Dev_Editor", GameObject.Find("Canvas").transform);
+        dev.Obj_Console = Obj("Obj_Console", dev.transform, false);
+        dev.Obj_FuntionButtons = Obj("Obj_FuntionButtons", dev.transform, false);
+        dev.Input_Console_CodeField = Add<InputField>("Input_Console_CodeField", dev.Obj_Console.transform);
+        dev.Input_Console_CodeField.onEndEdit.AddListener(code => dev.InputCode());
         Add<TEST>("TEST");
         Add<TestStack>("TestStack");
         Engine.LeaveEmpty(Add<AppLoading>("AppLoading"), "Tutorial");

@@ -84,3 +84,14 @@ public static class Play
         }
     }
 }
+
+public static class DevConsole
+{
+    /// <summary>Types codes into the developer console, as a player would: "add gold 500".</summary>
+    public static void Type(this GameRun run, params string[] codes)
+    {
+        run.Do("press Dev_Editor.BTN_ViewDevMenu");
+        foreach (var code in codes) run.Do("set Input_Console_CodeField " + code);
+        run.Do("press Dev_Editor.BTN_ViewDevMenu", "press Dev_Editor.BTN_ViewDevMenu", "wait 0.1");
+    }
+}
