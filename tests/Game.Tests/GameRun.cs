@@ -91,7 +91,7 @@ public static class DevConsole
     public static void Type(this GameRun run, params string[] codes)
     {
         run.Do("press Dev_Editor.BTN_ViewDevMenu");
-        foreach (var code in codes) run.Do("set Input_Console_CodeField " + code);
+        foreach (var code in codes) run.Do("set Input_Console_CodeField " + code, "wait 0.1");
         run.Do("press Dev_Editor.BTN_ViewDevMenu", "press Dev_Editor.BTN_ViewDevMenu", "wait 0.1");
     }
 }
