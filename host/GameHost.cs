@@ -62,7 +62,7 @@ public static class GameHost
             {
                 case "wait": Engine.Run(Float(words[1])); break;
                 case "press": Press(words[1], words.Skip(2).ToArray()); break;
-                case "click": Click(words[1]); break;
+                case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
                 case "set": Set(words[1], string.Join(" ", words.Skip(2))); break;
                 case "down": Input.PointerDown(Float(words[1]), Float(words[2])); Engine.Step(); break;
                 case "move": Input.PointerMove(Float(words[1]), Float(words[2])); Engine.Step(); break;
@@ -128,11 +128,12 @@ public static class GameHost
         return Active().FirstOrDefault(g => g.name == name) ?? throw new InvalidOperationException("no active object " + name);
     }
 
-    private static void Click(string name)
+    /// <summary>Clicks the n-th (from 1) active, interactable button on an object of that name.</summary>
+    private static void Click(string name, int n)
     {
         var button = Active().Where(g => g.name == name).Select(g => g.GetComponent<Button>())
-            .FirstOrDefault(b => b != null && b.enabled && b.interactable)
-            ?? throw new InvalidOperationException("no active button " + name);
+            .Where(b => b != null && b.enabled && b.interactable).Skip(n - 1).FirstOrDefault()
+            ?? throw new InvalidOperationException("no active button " + name + " " + n);
         button.onClick.Invoke();
     }
 

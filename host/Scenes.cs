@@ -81,6 +81,7 @@ public static class Scenes
         objTr.tr_FieldCells = field;
         objTr.tr_CenterPoint = At("CenterPoint", objTr.transform, FieldCenter.x, FieldCenter.y);
         objTr.tr_StartZone = At("StartZone", objTr.transform, 0, -45f);
+        objTr.root_Pool_UI = Obj("root_Pool_UI", objTr.transform, false).transform;
         var zone = Add<BoxCollider2D>("CtrlClickZone", inGame.transform);
         zone.size = new Vector2(72f, 100f);
         zone.isTrigger = true;
@@ -157,6 +158,7 @@ public static class Scenes
         var canvas = Add<Canvas>("Canvas").transform;
         var ui = canvas.gameObject.AddComponent<UI_Manager>();
         ui.EventSystem = Add<EventSystem>("EventSystem", canvas);
+        ui.Disable_PoolUI = Obj("Disable_PoolUI", canvas, false).transform;
         ui.CanvasLayer = Objs(canvas, "CanvasLayer", 5);
         Transform menu = ui.CanvasLayer[0].transform, lobby = ui.CanvasLayer[1].transform, hud = ui.CanvasLayer[2].transform,
             inGameMenu = ui.CanvasLayer[3].transform, top = ui.CanvasLayer[4].transform;
@@ -194,7 +196,12 @@ public static class Scenes
         inventory.NullSlot = new Transform[0];
         inventory.BmrBasicInfo_L = Add<UIText>("BmrBasicInfo_L", inventory.transform);
         inventory.BmrBasicInfo_L.text = "{lv} | {grade} | {rarity}";
-        Add<UI_DestroyBMRWindow>("DestroyBMRWindow", inventory.transform, false).txt_VriableValue = new Text[2];
+        var destroyWindow = Add<UI_DestroyBMRWindow>("DestroyBMRWindow", inventory.transform, false);
+        destroyWindow.txt_VriableValue = new Text[2];
+        inventory.Btn_Equip = Add<Button>("Btn_Equip", inventory.transform);
+        inventory.Btn_Equip.onClick.AddListener(inventory.Btn_EquipBMR);
+        inventory.Btn_Destroy = Obj("Btn_Destroy", inventory.transform);
+        inventory.Btn_Destroy.AddComponent<Button>().onClick.AddListener(() => destroyWindow.gameObject.SetActive(true));
 
         var combine = Add<UI_Panel_Combine>("Pnl_Combine", lobby, false);
         combine.Ico_MaterialBMR = new Image[4];

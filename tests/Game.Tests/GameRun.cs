@@ -95,3 +95,17 @@ public static class DevConsole
         run.Do("press Dev_Editor.BTN_ViewDevMenu", "press Dev_Editor.BTN_ViewDevMenu", "wait 0.1");
     }
 }
+
+public static class Inventory
+{
+    /// <summary>Clicks the inventory cell that holds the weapon with this instance number.</summary>
+    public static void Pick(this GameRun run, int iNumber)
+    {
+        var slots = UnityEngine.Engine.Objects.Where(g => g.activeInHierarchy && g.name == "InvenSlot").ToList();
+        int n = slots.FindIndex(g => (int)g.GetComponent<SCV_InvenSlot>().data.INumber == iNumber) + 1;
+        Assert.True(n > 0, "no cell holds weapon " + iNumber);
+        run.Do("click InvenSlot " + n, "wait 0.1");
+    }
+
+    public static BMR_RawData Weapon(int id) { return DataManager.User_BMRList.bmrs.First(b => (int)b.ID == id); }
+}
