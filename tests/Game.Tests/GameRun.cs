@@ -30,9 +30,10 @@ public sealed class GameRun : IDisposable
         return Lines.Skip(from).ToList();
     }
 
-    public string Text(string path)
+    /// <summary>The n-th (from 1) text shown at that path, or null.</summary>
+    public string Text(string path, int n = 1)
     {
-        return Do("texts").Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2)).FirstOrDefault();
+        return Do("texts").Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2)).Skip(n - 1).FirstOrDefault();
     }
 
     /// <summary>A started game, loaded to the lobby.</summary>
