@@ -148,6 +148,7 @@ public class StatisticsManager : MonoBehaviour
                 if (DataManager.User_ScoreInfo.ReturnShot_Score < _StageID)
                 {
                     DataManager.User_ScoreInfo.ReturnShot_Score = _StageID;
+                    DataManager.User_Achievement.ReturnShotScore = _StageID;
                     CloudManager.Instance.SetLeaderBoardScore("LEADERBOARD_ID_RETURNSHOT_SCORE", _StageID);
                 }
                 break;
