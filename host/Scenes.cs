@@ -173,6 +173,16 @@ public static class Scenes
         };
         ui.InGame_Objects = GameObject.Find("InGame_Objects");
 
+        string[] menuKeys = { "#menu_inventory", "#menu_combine", "#menu_shop", "#menu_option", "#menu_mission" };
+        for (int i = 0; i < menuKeys.Length; i++)
+        {
+            int index = i;
+            var button = Add<Button>("Btn_Menu" + i, menu);
+            button.onClick.AddListener(() => ui.Btn_Show_LobbyMenu(index));
+            var label = Add<UIText>("Label", button.transform);
+            label.text = menuKeys[i];
+            label.translate = true;
+        }
         var start = Add<UI_GameStartMenu>("GameStartMenu", menu);
         start.Tr_ModeSelectButtons = new Transform[2];
         ui.Pnl_TopInfo = Add<UI_TopLobbyInfo>("TopInfo", lobby);
@@ -219,6 +229,7 @@ public static class Scenes
         option.dropdown_Language = Add<Dropdown>("dropdown_Language", option.transform);
         option.dropdown_Language.options.Add(new Dropdown.OptionData());
         option.dropdown_Language.options.Add(new Dropdown.OptionData());
+        option.dropdown_Language.captionText = Add<Text>("captionText", option.dropdown_Language.transform);
         option.dropdown_Language.onValueChanged.AddListener(v => option.OnValueChangeOption(2));
         option.slider_BGM = Add<Slider>("slider_BGM", option.transform);
         option.slider_BGM.onValueChanged.AddListener(v => option.OnValueChangeOption(0));

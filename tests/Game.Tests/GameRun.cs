@@ -110,3 +110,13 @@ public static class Inventory
 
     public static BMR_RawData Weapon(int id) { return DataManager.User_BMRList.bmrs.First(b => (int)b.ID == id); }
 }
+
+public static class Profile
+{
+    /// <summary>Marks the tutorials done in the running game's prefs, so the next start shows none.</summary>
+    public static void SkipTutorials()
+    {
+        foreach (var key in new[] { "TUTORIAL_BATTLE", "TUTORIAL_INVEN", "TUTORIAL_COMBINE", "TUTORIAL_SHOP", "TUTORIAL_OPTION" })
+            UnityEngine.PlayerPrefs.SetInt(key, 1);
+    }
+}
