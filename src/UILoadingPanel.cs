@@ -4,14 +4,15 @@ using UnityEngine;
 
 /// <summary>
 /// Scene singleton for the curtain between the lobby and play: Show lowers it, curtainIsDown turns true once it
-/// covers the screen, and it lifts itself once the switch behind it is made.
+/// covers the screen, and it lifts itself once the switch behind it is made. At start the loading screen covers
+/// the screen, so the curtain counts as down.
 /// </summary>
 public class UILoadingPanel : MonoBehaviour
 {
     private static UILoadingPanel instance;
     public static UILoadingPanel Instance { get { return instance; } }
 
-    public static bool curtainIsDown = false;
+    public static bool curtainIsDown = true;
     public static bool BlockEscapeKey = false;
 
     public GameObject Curtain;
@@ -23,7 +24,7 @@ public class UILoadingPanel : MonoBehaviour
     void Awake()
     {
         instance = this;
-        curtainIsDown = false;
+        curtainIsDown = true;
         BlockEscapeKey = false;
     }
 
