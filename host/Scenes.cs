@@ -258,7 +258,14 @@ public static class Scenes
         info.txt_InfoRight = new Text[2];
         info.txt_EarnItems = new Text[3];
         info.BuffList = new GameObject[5];
-        Add<UI_InGameMenu>("Pnl_InGameMenu", inGameMenu, false);
+        var pause = Add<UI_InGameMenu>("Pnl_InGameMenu", inGameMenu, false);
+        pause.Sli_BGM = Add<Slider>("Sli_BGM", pause.transform);
+        pause.Sli_BGM.onValueChanged.AddListener(v => pause.OnValueChanged_Sound(true));
+        pause.Sli_SFX = Add<Slider>("Sli_SFX", pause.transform);
+        pause.Sli_SFX.onValueChanged.AddListener(v => pause.OnValueChanged_Sound(false));
+        Add<Button>("Btn_Pause", hud).onClick.AddListener(pause.Show);
+        Add<Button>("Btn_Resume", pause.transform).onClick.AddListener(pause.Hide);
+        Add<Button>("Btn_Exit", pause.transform).onClick.AddListener(pause.Btn_ExitToLobby);
         var result = Add<UI_ResultPanel>("Pnl_GameResult", inGameMenu, false);
         result.resultPlayTime = Add<UIText>("resultPlayTime", result.transform);
         result.resultPlayTime.text = "{H}:{M}:{S}";

@@ -53,6 +53,27 @@ public class InventoryTests
     }
 
     [Fact]
+    public void DeletingTheSkillsCostsSoulsAndAnEmptyCellDeselects()
+    {
+        using (var run = WithSecondWeapon())
+        {
+            var weapon = Inventory.Weapon(1);
+            weapon.ID_Skill_1 = 18;
+            weapon.GetSoul = GameSetting.Cost_DeleteSkill + 5;
+            run.Pick((int)weapon.INumber);
+            run.Do("press UI_Panel_Inventory.Btn_SkillDeleteAll", "click Accpet");
+            Assert.Equal(0, (int)weapon.ID_Skill_1);
+            Assert.Equal(5, (int)weapon.GetSoul);
+            run.Do("press UI_Panel_Inventory.Btn_SkillDeleteAll");
+            Assert.Equal("No skill", run.Text("Canvas/CanvasLayer4/MsgWindow/Label/LabelText"));
+
+            run.Do("click EmptySlot 1");
+            Assert.False(Selected.IsSelecting_BMR);
+            Assert.False(UI_Manager.Instance.Pnl_Inventory.BmrBasicInfo.activeSelf);
+        }
+    }
+
+    [Fact]
     public void DisassemblyTurnsTheWeaponsSoulsIntoRefinedSoulsAndPartsByItsRarityRatios()
     {
         using (var run = WithSecondWeapon())

@@ -77,7 +77,11 @@ public class ModeTests
             Assert.Equal(0L, (long)DataManager.User_Gold);
             run.Hunt(15);
             Assert.True(GameManager.IsPlaying);
-            Assert.True((long)DataManager.User_Gold > 0);
+            long banked = DataManager.User_Gold;
+            Assert.True(banked > 0);
+            run.Do("press UI_Manager.Btn_InGame_ExitToLobby true", "wait 1");
+            Assert.NotNull(run.Text("Canvas/CanvasLayer3/Pnl_GameResult/resultTxt"));
+            Assert.True((long)DataManager.User_Gold >= banked);
         }
     }
 }

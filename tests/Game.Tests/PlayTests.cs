@@ -19,8 +19,30 @@ public class PlayTests
             string earned = run.Text(Result).Split(" | ")[0];
             Assert.NotEqual("0", earned);
             Assert.Equal(1, (int)DataManager.User_ScoreInfo.Standard_MaxStage);
+            run.Do("wait 6");
+            Assert.Equal("Stage 2", run.Text("Canvas/CanvasLayer2/Pnl_InGameInfo/txt_GameInfo"));
             run.Do("press UI_Manager.Btn_InGame_ExitToLobby false", "wait 3");
             Assert.Equal(earned, run.Text(Gold));
+        }
+    }
+
+    [Fact]
+    public void ThePauseMenuStopsTimeSetsTheSoundAndLeavesForTheLobby()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            run.StartRound();
+            run.Do("wait 20", "click Btn_Pause");
+            float left = GameManager.LeftTime;
+            run.Do("wait 3", "set Sli_BGM 0.5");
+            Assert.Equal(left, GameManager.LeftTime);
+            Assert.Equal(0.5f, SoundManager.Volume_BGM);
+            run.Do("click Btn_Resume", "wait 1");
+            Assert.True(GameManager.LeftTime < left);
+            run.Do("click Btn_Pause", "click Btn_Exit", "wait 3");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameManager.IsPlaying);
+            Assert.Equal("Standard", run.Text("Canvas/CanvasLayer0/GameStartMenu/Txt_NowMod"));
         }
     }
 
