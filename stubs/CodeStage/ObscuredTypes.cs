@@ -179,9 +179,7 @@ namespace CodeStage.AntiCheat.Detectors
     public static class ObscuredCheatingDetector
     {
         private static Action callback;
-        public static bool IsRunning { get { return callback != null; } }
         public static void StartDetection(Action onDetected) { callback = onDetected; }
-        public static void StopDetection() { callback = null; }
 
         internal static void Detected()
         {

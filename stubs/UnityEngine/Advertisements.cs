@@ -12,7 +12,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady(string placementId) { return true; }
         public static void Show(string placementId, ShowOptions options) { options?.resultCallback?.Invoke(ShowResult.Finished); }
     }
 }

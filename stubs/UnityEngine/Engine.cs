@@ -16,7 +16,7 @@ namespace UnityEngine
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static float fixedAccum;
 
-        private class InvokeEntry { public MonoBehaviour target; public string method; public float at; public float repeat; }
+        private class InvokeEntry { public MonoBehaviour target; public string method; public float at; }
 
         /// <summary>While true, new objects take no messages: the host builds a scene, then calls EndBuild.</summary>
         public static bool Building { get; private set; }
@@ -25,7 +25,6 @@ namespace UnityEngine
         /// <summary>Builds scene i: set by the host, run by SceneManager.LoadScene.</summary>
         public static Action<int> SceneBuilder;
         public static bool QuitRequested { get; internal set; }
-        public static int SceneIndex { get; internal set; }
 
         internal static void Register(GameObject g) { Live.Add(g); }
 
@@ -135,9 +134,9 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { target = mb, method = method, at = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { target = mb, method = method, at = Time.time + delay });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
@@ -198,8 +197,8 @@ namespace UnityEngine
             foreach (var inv in invokes.Where(i => i.at <= Time.time + 1e-5f).OrderBy(i => i.at).ToList())
             {
                 if (!invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
-                if (inv.target == null) { invokes.Remove(inv); continue; }
+                invokes.Remove(inv);
+                if (inv.target == null) continue;
                 var m = Messages.Find(inv.target.GetType(), inv.method);
                 if (m != null) Messages.Call(inv.target, m, null);
             }
@@ -232,7 +231,6 @@ namespace UnityEngine
         {
             foreach (var g in Live.Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(g);
             toDestroy.RemoveAll(d => d.obj == null);
-            SceneIndex = index;
             SceneBuilder?.Invoke(index);
         }
 
@@ -250,7 +248,7 @@ namespace UnityEngine
             Building = false;
             foreach (var g in Live.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             Live.Clear(); toStart.Clear(); toDestroy.Clear(); invokes.Clear();
-            fixedAccum = 0; pendingScene = -1; QuitRequested = false; Building = false; SceneIndex = 0;
+            fixedAccum = 0; pendingScene = -1; QuitRequested = false; Building = false;
             Time.Reset(); Input.Reset(); Random.Reseed(); Physics2D.Reset(); PlayerPrefs.Reload(); Resources.Reset();
             Camera.mainCamera = null;
         }

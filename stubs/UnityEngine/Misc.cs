@@ -11,7 +11,6 @@ namespace UnityEngine
         private static float scaledTime, realTime;
         internal static bool inFixed;
         public static float timeScale = 1f;
-        public static int frameCount { get; private set; }
         public static float time { get { return scaledTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } set { } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : 0.02f * timeScale; } }
@@ -21,14 +20,13 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            frameCount++;
             scaledTime += 0.02f * timeScale;
             realTime += 0.02f;
         }
-        internal static void Reset() { scaledTime = 0; realTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { scaledTime = 0; realTime = 0; timeScale = 1; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Backspace }
+
 
     public static class Input
     {
@@ -91,7 +89,6 @@ namespace UnityEngine
     {
         internal static Camera mainCamera;
         public float orthographicSize = 6.4f;
-        public bool orthographic = true;
 
         public Camera() { if (mainCamera is null || mainCamera.destroyed) mainCamera = this; }
         public static Camera main { get { return mainCamera != null && mainCamera.gameObject.activeInHierarchy ? mainCamera : null; } }
@@ -196,11 +193,12 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
+    public enum KeyCode { None, Escape }
+
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         private Material mat;
         public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
     }
@@ -209,15 +207,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class LineRenderer : Renderer
     {
         public int positionCount;
-        private readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions.TryGetValue(index, out var p) ? p : Vector3.zero; }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class TrailRenderer : Renderer
@@ -242,19 +237,16 @@ namespace UnityEngine
             foreach (var e in events) gameObject.SendMessage(e, null, SendMessageOptions.DontRequireReceiver);
         }
         public void SetBool(string name, bool value) { Set(name, value); }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public void SetInteger(string name, int value) { Set(name, value); }
-        public void SetFloat(string name, float value) { Set(name, value); }
         public void SetTrigger(string name) { Set(name, true); }
         public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void Play(string state) { }
     }
 
     public class AudioSource : Behaviour
     {
         public float volume = 1;
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }

@@ -18,15 +18,11 @@ namespace UnityEngine
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         internal Vector2 force;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-        public Vector2 linearVelocity { get { return velocity; } set { velocity = value; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
         public void AddForce(Vector2 f, ForceMode2D mode)
         {
             if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
         }
-        public void MovePosition(Vector2 p) { transform.position = p; }
     }
 
     public abstract class Collider2D : Behaviour
@@ -96,7 +92,6 @@ namespace UnityEngine
         {
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
-        public static bool GetIgnoreLayerCollision(int a, int b) { return ignored.Contains((a, b)); }
 
         internal static IEnumerable<Collider2D> Colliders()
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
         public Transform root { get { return parentTr == null ? this : parentTr.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 position
@@ -78,7 +76,6 @@ namespace UnityEngine
             parentTr.children.Remove(this);
             parentTr.children.Insert(System.Math.Min(index, parentTr.children.Count), this);
         }
-        public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
 
         public Transform Find(string n)
         {
@@ -105,7 +102,6 @@ namespace UnityEngine
         public enum Axis { Horizontal, Vertical }
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = Vector2.zero;
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;

@@ -87,7 +87,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -96,7 +95,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -182,13 +180,10 @@ namespace UnityEngine.U2D
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public int buildIndex; }
-
     public static class SceneManager
     {
         /// <summary>Destroys the scene's objects but those kept with DontDestroyOnLoad, then builds scene i.</summary>
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.SceneIndex }; }
     }
 }
 

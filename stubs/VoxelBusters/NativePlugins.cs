@@ -54,13 +54,12 @@ namespace VoxelBusters.NativePlugins
 
     public class CloudServices
     {
-        public bool IsInitialised { get; private set; }
         private static string FilePath
         {
             get { return Environment.GetEnvironmentVariable("CLOUD_FILE") is string s && s.Length > 0 ? s : "cloud.json"; }
         }
 
-        public void Initialise() { IsInitialised = true; }
+        public void Initialise() { }
 
         private static Dictionary<string, string> Read()
         {
