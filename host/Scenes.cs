@@ -49,13 +49,6 @@ public static class Scenes
         return t;
     }
 
-    private static T[] Children<T>(Transform parent, string name, int count) where T : Component
-    {
-        var list = new T[count];
-        for (int i = 0; i < count; i++) list[i] = Add<T>(name + i, parent);
-        return list;
-    }
-
     private static GameObject[] Objs(Transform parent, string name, int count)
     {
         var list = new GameObject[count];
