@@ -141,6 +141,7 @@ public static class Scenes
         dev.Obj_FuntionButtons = Obj("Obj_FuntionButtons", dev.transform, false);
         dev.Input_Console_CodeField = Add<InputField>("Input_Console_CodeField", dev.Obj_Console.transform);
         dev.Input_Console_CodeField.onEndEdit.AddListener(code => dev.InputCode());
+        dev.Txt_Console = Add<Text>("Txt_Console", dev.Obj_Console.transform);
         Add<TEST>("TEST");
         Add<TestStack>("TestStack");
         Engine.LeaveEmpty(Add<AppLoading>("AppLoading"), "Tutorial");

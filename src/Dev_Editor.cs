@@ -5,6 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class Dev_Editor : MonoBehaviour
 {
+    private static Dev_Editor instance;
     int viewIndex;
 
     public StartObject StartObject;
@@ -49,7 +50,7 @@ public class Dev_Editor : MonoBehaviour
 
     void Awake()
     {
-
+        instance = this;
     }
 
     void Start()
@@ -59,6 +60,7 @@ public class Dev_Editor : MonoBehaviour
 
     public static void AddConsoleMsg(string msg)
     {
+        instance.Txt_Console.text += line + msg;
     }
     
     /// <summary>

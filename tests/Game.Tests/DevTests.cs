@@ -34,6 +34,9 @@ public class DevTests
             Assert.Equal(12, (int)DataManager.User_ScoreInfo.Standard_MaxStage);
             run.Type("add bmr 99990000");
             Assert.Equal(1, DataManager.User_BMRList.Count);
+            run.Do("press Dev_Editor.BTN_ViewDevMenu");
+            Assert.StartsWith(" | > Apply Cheat - CODE_ADD_DIAMOND_ | > Apply Cheat - CODE_SET_GOLD_ | > <color=#888888>add golf 5</color>",
+                run.Text("Canvas/Dev_Editor/Obj_Console/Txt_Console"));
         }
     }
 
