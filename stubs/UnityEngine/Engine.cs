@@ -15,6 +15,8 @@ namespace UnityEngine
         private static readonly List<(Object obj, float at)> toDestroy = new List<(Object, float)>();
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static float fixedAccum;
+        /// <summary>A quit asked for during a frame takes effect when that frame ends, as on a device.</summary>
+        private static bool inFrame, quitAtFrameEnd;
 
         private class InvokeEntry { public MonoBehaviour target; public string method; public float at; }
 
@@ -181,6 +183,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.BeginFrame();
+            inFrame = true;
             RunStarts();
             fixedAccum += Time.fixedDeltaTime * Time.timeScale;
             while (fixedAccum >= Time.fixedDeltaTime - 1e-6f)
@@ -210,7 +213,9 @@ namespace UnityEngine
             }
             invokes.RemoveAll(i => i.target == null);
             Input.EndFrame();
-            if (pendingScene >= 0 && Time.realtimeSinceStartup >= pendingAt - 1e-5f) { int i = pendingScene; pendingScene = -1; DoLoadScene(i); }
+            inFrame = false;
+            if (quitAtFrameEnd) Quit();
+            if (!QuitRequested && pendingScene >= 0 && Time.realtimeSinceStartup >= pendingAt - 1e-5f) { int i = pendingScene; pendingScene = -1; DoLoadScene(i); }
         }
 
         /// <summary>Runs frames for the given seconds of game time (unscaled frames of 0.02 s).</summary>
@@ -237,6 +242,7 @@ namespace UnityEngine
         internal static void Quit()
         {
             if (QuitRequested) return;
+            if (inFrame) { quitAtFrameEnd = true; return; }
             foreach (var c in Running().ToList()) Messages.Send(c, "OnApplicationQuit");
             PlayerPrefs.Save();
             QuitRequested = true;
@@ -248,7 +254,7 @@ namespace UnityEngine
             Building = false;
             foreach (var g in Live.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             Live.Clear(); toStart.Clear(); toDestroy.Clear(); invokes.Clear();
-            fixedAccum = 0; pendingScene = -1; QuitRequested = false; Building = false;
+            fixedAccum = 0; pendingScene = -1; QuitRequested = false; Building = false; inFrame = false; quitAtFrameEnd = false;
             Time.Reset(); Input.Reset(); Random.Reseed(); Physics2D.Reset(); PlayerPrefs.Reload(); Resources.Reset();
             Camera.mainCamera = null;
         }

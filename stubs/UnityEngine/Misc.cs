@@ -127,7 +127,7 @@ namespace UnityEngine
                 return string.Equals(s, "Korean", StringComparison.OrdinalIgnoreCase) ? SystemLanguage.Korean : SystemLanguage.English;
             }
         }
-        /// <summary>Sends OnApplicationQuit, writes PlayerPrefs and tells the host to end.</summary>
+        /// <summary>At the end of the frame: sends OnApplicationQuit, writes PlayerPrefs and tells the host to end.</summary>
         public static void Quit() { Engine.Quit(); }
     }
 

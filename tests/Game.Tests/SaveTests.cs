@@ -62,9 +62,9 @@ public class SaveTests
             run.Type("add gold 100");
         }
         var json = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
-        string account = json["AccountData"].GetValue<string>();
-        string tampered = (account[0] == 'A' ? "B" : "A") + account.Substring(1);
-        json["AccountData"] = tampered;
+        string score = json["ScoreData"].GetValue<string>();
+        string tampered = (score[0] == 'A' ? "B" : "A") + score.Substring(1);
+        json["ScoreData"] = tampered;
         File.WriteAllText(prefs, json.ToJsonString());
 
         using (var run = new GameRun(prefs))
@@ -73,6 +73,6 @@ public class SaveTests
             Assert.True(UnityEngine.Engine.QuitRequested);
             Assert.True(UnityEngine.Object.FindObjectOfType<Detector>().isCheater);
         }
-        Assert.Equal(tampered, JsonNode.Parse(File.ReadAllText(prefs))["AccountData"].GetValue<string>());
+        Assert.Equal(tampered, JsonNode.Parse(File.ReadAllText(prefs))["ScoreData"].GetValue<string>());
     }
 }
