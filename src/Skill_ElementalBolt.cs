@@ -58,7 +58,7 @@ public class Skill_ElementalBolt : Skill
         while (elapced < total)
         {
             // About 25 units per second, given the fixed 0.015 s step.
-            Tr.Translate(Unit.Vector3_Right * Spd * 0.015f, Space.World);
+            Tr.Translate(Unit.Vector3_Right * Spd * 0.015f, Space.Self);
             elapced = Time.time - start;
             yield return Timing.WaitForSeconds(0.015f);
             // Checked after the wait, so a hit during a step still moves the bolt one step further

@@ -44,7 +44,7 @@ public class Skill_FireWave : Skill
             if (!GameManager.IsPlaying)
                 break;
             for (int a = 0; a < 3; a++)
-                WaveBullet[a].Translate(Unit.Vector3_Right * 0.015f * 22f, Space.World);
+                WaveBullet[a].Translate(Unit.Vector3_Right * 0.015f * 22f, Space.Self);
             elapcedTime = Time.time - startTime;
             yield return Timing.WaitForSeconds(0.015f);
         }

@@ -34,7 +34,7 @@ public class Skill_Fireball : Skill
         {
             WBUtil.LookAt2D(Tr, Target.mob_BodyTransform);
             // Moves one unit per physics step, independent of the step length.
-            Tr.Translate(Unit.Vector3_Right * spd, Space.World);
+            Tr.Translate(Unit.Vector3_Right * spd, Space.Self);
             if (!isHit && Vector3.Distance(Tr.position, Target.mob_BodyTransform.position) < 0.75f)
             {
                 isHit = true;

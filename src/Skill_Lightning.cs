@@ -32,7 +32,7 @@ public class Skill_Lightning : Skill
         if (!isEnd && isActive)
         {
             elapcedTime = Time.time - startTime;
-            Tr.Translate(Unit.Vector3_Right * Spd, Space.World);
+            Tr.Translate(Unit.Vector3_Right * Spd, Space.Self);
             if (elapcedTime > MaxTime)
                 isActive = false;
         }

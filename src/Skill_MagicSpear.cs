@@ -37,7 +37,7 @@ public class Skill_MagicSpear : Skill
         BC.enabled = true;
         while (elapcedTime < totalTime)
         {
-            Tr.Translate(Unit.Vector3_Right * moveSpd, Space.World);
+            Tr.Translate(Unit.Vector3_Right * moveSpd, Space.Self);
             elapcedTime = Time.time - startTime;
             yield return Timing.WaitForSeconds(0.015f);
         }

@@ -11,7 +11,7 @@ public class SkillTests
         run.Type("add skill " + skillId);
         run.StartRound();
         run.Do("wait 2");
-        BMR.Instance.ColliderEnableSet = false;
+        Physics2D.IgnoreLayerCollision(Scenes.LayerBMR, Scenes.LayerMonster, true);
         return run;
     }
 
