@@ -149,7 +149,18 @@ namespace UnityEngine.UI
         public List<OptionData> options = new List<OptionData>();
         public Text captionText;
         private int v;
-        public int value { get { return v; } set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
+        /// <summary>As in Unity, a new value shows its option's text in the caption, then the event fires.</summary>
+        public int value
+        {
+            get { return v; }
+            set
+            {
+                if (v == value) return;
+                v = value;
+                if (captionText != null && v >= 0 && v < options.Count) captionText.text = options[v].text;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class InputField : Selectable
