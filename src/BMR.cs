@@ -418,6 +418,7 @@ public class BMR : MonoBehaviour
         DMG_Data.Per_Cri = Status_Equiped.Critical_Per;
 
         throw_Ready = true;
+        isRest = true;
 
         bmr_Anim.SetBool(SPINON, false);
 

@@ -560,8 +560,7 @@ public class GameManager : MonoBehaviour
             // 0.1초 단위로 끊으면서 체크한다
             yield return Timing.WaitForSeconds(0.10f);
 
-            // Recomputed from the start time each tick, so BonusLeftTime's added time is
-            // overwritten on the next tick.
+            // Recomputed from the start time each tick; BonusLeftTime adds to limitTime too.
             leftTime = limitTime - (Time.time - limitStartTime);
 
             // 시간 초과
@@ -604,7 +603,7 @@ public class GameManager : MonoBehaviour
     }
     public void BonusLeftTime(float _time)
     {
-        // Only changes leftTime until the next LimitTimer tick recalculates it.
+        limitTime += _time;
         leftTime += _time;
     }
 }

@@ -689,8 +689,7 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
     {
         if (_Skill == MonsterSkill.Heal || _Skill == MonsterSkill.Heal_All)
         {
-            // HP is not clamped here, so heals can exceed MAX_HP until the next hit.
-            HP += (MAX_HP * _Time);
+            HP = Mathf.Min(HP + MAX_HP * _Time, MAX_HP);
             if (OptionManager.Instance.onHUD)
                 this.onHUD.Show();
         }

@@ -136,6 +136,9 @@ public class MonsterList : MonoBehaviour
     {
         if (SummonedMonstersList.Count == 0)
             return null;
+        // With no entry alive or active the loop below would never end.
+        if (!SummonedMonstersList.Exists(m => !m.isDie || m.isActive))
+            return null;
 
         // Die
         while (true)

@@ -52,10 +52,6 @@ public class MonsterSpawner : MonoBehaviour
     public bool isInfiniteSpawn;//무한스폰
     private bool isLastHeroSpawn;
 
-    //소환시작
-    private List<SpawnInfo> ThisWaveInfo;          //이번 웨이브에 필요한 몹 정보 구해오기
-    private MonsterData spawnData;                 //소환할 몹 정보 1종
-
     ////셀
     ////셀 순환 변수
     private Queue<Cell> DisableCells = new Queue<Cell>();
@@ -266,8 +262,8 @@ public class MonsterSpawner : MonoBehaviour
 
             //소환 종료까지 대기
             yield return TimingSpawner.WaitForSecondsOnInstance(SpawnIntervalSec);
-            // Each wave runs as its own coroutine, so the next wave can start while this one is
-            // still spawning if it takes longer than SpawnIntervalSec.
+            // Each wave runs as its own coroutine with its own wave list, so the next wave can
+            // start while this one is still spawning if it takes longer than SpawnIntervalSec.
             WaveCount++;
         }
 
@@ -359,7 +355,7 @@ public class MonsterSpawner : MonoBehaviour
     private IEnumerator<float> SpawnMonster(int _Wave)
     {
         //이번 웨이브에 소환시킬 몬스터 데이터 불러오기
-        ThisWaveInfo = TotalSpawnData.GetSpawnInfoAtWave(_Wave);    //웨이브 애 소환할 몹 정보 구해오기
+        List<SpawnInfo> ThisWaveInfo = TotalSpawnData.GetSpawnInfoAtWave(_Wave);    //웨이브 애 소환할 몹 정보 구해오기
 
         //소환 시작
         for (int ii = 0; ii < ThisWaveInfo.Count; ii++)
@@ -371,7 +367,7 @@ public class MonsterSpawner : MonoBehaviour
             }
 
             //소환 몬스터 정보 뽑아오기
-            spawnData = SpawnPool.GetRadomMonsterData(ThisWaveInfo[ii].mobLv);
+            MonsterData spawnData = SpawnPool.GetRadomMonsterData(ThisWaveInfo[ii].mobLv);
 
             //몬스터 소환하기
             int jj = 0;
@@ -399,10 +395,10 @@ public class MonsterSpawner : MonoBehaviour
                 }
 
                 //20200106. 펜던트 퀘스트 아이템. 몬스터 40레벨 다 차있을때 히어로 소환
-                if (isLastHeroSpawn && ii == ThisWaveInfo.Count - 1 && jj == ThisWaveInfo[ii].mobCount - 1 && WaveCount == MaxWaveCount)
+                if (isLastHeroSpawn && ii == ThisWaveInfo.Count - 1 && jj == ThisWaveInfo[ii].mobCount - 1 && _Wave == MaxWaveCount)
                 {
                     // The final hero replaces only the last monster of the last entry, and only
-                    // when WaveCount equals MaxWaveCount. It is built from that entry's monster
+                    // in the wave numbered MaxWaveCount. It is built from that entry's monster
                     // data.
                     MonsterData tempData = MonsterData.CreateHero(spawnData);
                     CreateMonster(tempData);
@@ -453,8 +449,8 @@ public class MonsterSpawner : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// Keeps drawing cells until one is OnAble. Every draw, even a rejected one, blocks that cell
-    /// for 4 s, so each retry narrows the choice.
+    /// Keeps drawing cells until one is OnAble. Every draw blocks that cell for 4 s; when every
+    /// open cell is blocked, a blocked one is drawn.
     /// </summary>
     private void CreateMonster(MonsterData data, int _StageID = -1)
     {
@@ -537,7 +533,8 @@ public class MonsterSpawner : MonoBehaviour
         int selectcellIndex = Random.Range(0, cells.Length);
 
         //소환 가능한 셀을 찾을때까지 루프시킨다
-        while (cells[selectcellIndex].SpawnAble == false)
+        bool anyOpen = System.Array.Exists(cells, c => c.SpawnAble && c.OnAble);
+        while (anyOpen && (cells[selectcellIndex].SpawnAble == false || cells[selectcellIndex].OnAble == false))
         {
             selectcellIndex = Random.Range(0, cells.Length);
         }

@@ -534,6 +534,6 @@ public class PoolManager : MonoBehaviour {
 
 	void OnDestroy () {
 		instance = null;
-		PoolObjects = null;
+		PoolObjects.Clear();
 	}
 }

@@ -77,6 +77,7 @@ public class Skill_ElectricOrb : Skill
         // The 26 search radius is below the 30 drop distance, so a fresh target is not dropped
         // again straight away.
         Collider2D[] _targets = Physics2D.OverlapCircleAll(Tr.position, 26f, 4096);
+        LR[idx].SetTarget(null);
         if (_targets.Length == 0)
         {
             Target[idx] = null;

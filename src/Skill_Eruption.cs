@@ -35,7 +35,10 @@ public class Skill_Eruption : Skill
         for (int i = 0; i < 5; i++)
         {
             if (!GameManager.IsPlaying)
+            {
+                SkillManager.EndSkill_GotoPool(this);
                 break;
+            }
             Objs[i].gameObject.SetActive(true);
             // Each pillar runs its own coroutine, so rises overlap rather than wait for each
             // other.
@@ -70,7 +73,7 @@ public class Skill_Eruption : Skill
         Objs[idx].localScale = Vector3.zero;
         Objs[idx].gameObject.SetActive(false);
         // The last pillar returns the skill to the pool. If play stops before pillar 4 starts,
-        // nothing returns it here.
+        // Cast returns it.
         if (idx == 4)
             SkillManager.EndSkill_GotoPool(this);
     }

@@ -43,7 +43,7 @@ public class Skill_Orb : Skill
                 break;
             default:
                 SkillManager.EndSkill_GotoPool(this);
-                break;
+                return;
         }
 
 

@@ -66,9 +66,9 @@ public class Skill_Pixie : Skill
             {
                 target = null;
 
-                // Polls every 0.1s until a monster on layer 12 lies within radius 25; the search
-                // is not bounded by maxTime.
-                while (target == null)
+                // Polls every 0.1s until a monster on layer 12 lies within radius 25 or the time
+                // runs out.
+                while (target == null && elapcedTime < maxTime)
                 {
                     if (!GameManager.IsPlaying) break;
 

@@ -23,9 +23,8 @@ public class Skill_Wall : Skill
 
     IEnumerator<float> Cast()
     {
+        elapcedTime = 0;
         startTime = Time.time;
-        // elapcedTime is not reset before this loop, so a reused pooled instance can keep a stale
-        // value that shortens or skips the grow-in.
         while (elapcedTime < 0.5f)
         {
             // Grows from zero to full size over 0.5 seconds; elapcedTime * 2 maps 0 to 0.5 seconds

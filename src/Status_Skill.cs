@@ -102,8 +102,8 @@ public class Status_Skill
             }
             else if (skillType == SkillType.BuffDmgUp)
             {
-                // Add throws if two slots give a buff for the same damage type.
-                DmgBuff.Add(Skills[i].DmgType, Skills[i].Value);
+                // Two slots that give a buff for the same damage type multiply.
+                DmgBuff[Skills[i].DmgType] = GetBuffValue(Skills[i].DmgType) * Skills[i].Value;
             }
         }
     }

@@ -193,12 +193,12 @@ public class Tutorial : MonoBehaviour {
 
     /// <summary>
     /// If the player has not thrown within 6 seconds of auto-fire, the tutorial moves on by itself,
-    /// but only if it is still at step 17.
+    /// but only if it is still at step 17 and was not skipped.
     /// </summary>
     IEnumerator<float> CheckThrow()
     {
         yield return Timing.WaitForSeconds(6.0f);
-        if (TutorialIndex == 17)
+        if (TutorialIndex == 17 && !TutorialEnd)
             Tutorial_NextInfo();
     }
 

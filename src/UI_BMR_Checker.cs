@@ -88,7 +88,6 @@ public class UI_BMR_Checker : MonoBehaviour
             newY = BMR_ScreenPoint.y;
         }
 
-        // Out to the right and below matches no branch, so it keeps D1.
         arrow_check = D_Arrow.D1;
         if(outL && outU) // 좌상
         {arrow_check = D_Arrow.D11;} 
@@ -96,6 +95,8 @@ public class UI_BMR_Checker : MonoBehaviour
         {arrow_check = D_Arrow.D7;}
         else if(outR && outU) // 우상
         {arrow_check = D_Arrow.D1;}
+        else if(outR && outD) // 우하
+        {arrow_check = D_Arrow.D4;}
         else if(outL)// 좌 중앙
         {arrow_check = D_Arrow.D9;}
         else if(outR)// 우 중앙

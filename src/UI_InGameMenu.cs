@@ -23,11 +23,11 @@ public class UI_InGameMenu : InGameUI
         }
 
         Time.timeScale = 0f;
-        // Resets the dirty flag before the sliders are set. Setting Slider.value can fire
-        // OnValueChanged_Sound, which would mark the flag and cause a save with nothing changed.
-        isOptionValueChanged = false;
         Sli_BGM.value = SoundManager.Volume_BGM; // 이전 Option Value
         Sli_SFX.value = SoundManager.Volume_SFX;
+        // Resets the dirty flag after the sliders are set. Setting Slider.value can fire
+        // OnValueChanged_Sound, which would mark the flag and cause a save with nothing changed.
+        isOptionValueChanged = false;
         Exit_Infinite.enabled = false;
         base.Show();
     }

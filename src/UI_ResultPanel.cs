@@ -127,9 +127,7 @@ public class UI_ResultPanel : InGameUI {
         {
             // Only a stage clear in normal mode, with no active tutorial, starts the countdown.
             AutoClearNext = _result == G_ResultType.StageClear;
-            // The clear sound plays in normal mode even after a failure, right after the fail
-            // sound.
-            SFX.Play_SFX_UI("ui_game_clear");
+            if (AutoClearNext) SFX.Play_SFX_UI("ui_game_clear");
 
             if (AutoClearNext && !TutorialObject.isActiveTutorial)
             {

@@ -39,10 +39,47 @@ public class PlayTests
             Assert.Equal(0.5f, SoundManager.Volume_BGM);
             run.Do("click Btn_Resume", "wait 1");
             Assert.True(GameManager.LeftTime < left);
+            run.Do("press GameManager.BonusLeftTime 30", "wait 1");
+            Assert.True(GameManager.LeftTime > left + 25);
             run.Do("click Btn_Pause", "click Btn_Exit", "wait 3");
             Assert.Equal(1f, Time.timeScale);
             Assert.False(GameManager.IsPlaying);
             Assert.Equal("Standard", run.Text("Canvas/CanvasLayer0/GameStartMenu/Txt_NowMod"));
+        }
+    }
+
+    [Fact]
+    public void AnExitDuringAThrowLeavesTheBoomerangAtRestSoAutoFireThrowsInTheNextRound()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            run.StartRound();
+            run.ThrowAt(ObjTr.MapCenterPoint);
+            run.Do("wait 0.1", "press UI_Manager.Btn_InGame_ExitToLobby false", "wait 3");
+            run.StartRound();
+            run.Do("press BMR_Ctrl.Button_AutoFire", "wait 20");
+            Assert.NotEqual(0L, UI_Manager.Instance.Pnl_InGameInfo._gold);
+        }
+    }
+
+    [Fact]
+    public void OverlappingWavesEachSpawnTheirOwnMonstersAndABlockedFieldStillTakesASpawn()
+    {
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            var spawner = GameManager.Instance.MonsterSpawner;
+            spawner.SpawnIntervalSec = 0.1f;
+            run.StartRound();
+            run.Do("wait 3");
+            Assert.Equal(5, spawner.TotalMonsterCnt);
+            Assert.Equal(5, spawner.CurrentSpawnCnt);
+            Assert.Equal(5, MonsterList.Count);
+
+            foreach (var cell in MonsterSpawner.cells) cell.SpawnAble = false;
+            var summon = new System.Threading.Thread(() => spawner.SummonBoss(MonsterList.LiveMonsterList[0].mobData, 1)) { IsBackground = true };
+            summon.Start();
+            Assert.True(summon.Join(10000));
+            Assert.Equal(6, MonsterList.Count);
         }
     }
 
