@@ -189,9 +189,10 @@ public class DataManager : MonoBehaviour
 
             string data = ((string)ObscuredPrefs.GetString("TEMP"));
 
+            isProcessing = true;
             Timing.RunCoroutine(DataLoad_TEMP(data));
-            // Polls every 0.2 seconds and waits only while isProcessing is true; DataLoad_TEMP
-            // clears it as its last step.
+            // Polls every 0.2 seconds while isProcessing is true; DataLoad_TEMP clears it as its
+            // last step.
             while (isProcessing)
             {
                 yield return Timing.WaitForSeconds(0.2f);

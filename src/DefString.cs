@@ -194,7 +194,7 @@ public static class DefString
         if(_value == 0)
             _LogValue = 1;
         else
-            _LogValue = (int)Mathf.Log10(_value) + 1;
+            _LogValue = (int)System.Math.Log10(_value) + 1;
         if (_value < 100000)
         {
             rValue = new char[_LogValue];
@@ -292,7 +292,7 @@ public static class DefString
         if (_value == 0)
             _LogValue = 1;
         else
-            _LogValue = (int)Mathf.Log10(_value) + 1;
+            _LogValue = (int)System.Math.Log10(_value) + 1;
         if (_value < 100000)
         {
             rValue = new char[_LogValue];
@@ -343,7 +343,7 @@ public static class DefString
                 SVal /= 10;
             }
         }
-        else if (_value < int.MaxValue)
+        else if (_value <= int.MaxValue)
         {
             rValue = new char[_LogValue - 5];
             long iValue = _value;

@@ -41,7 +41,7 @@ public class Dev_Editor : MonoBehaviour
             "CODE_DELETE_USERDATA",
             "CODE_ADD_BMR_",
             "CODE_ADD_SOUL_", "CODE_SET_SOUL_",
-            "CODE_ADD_MONEY_", "CODE_RESET_MONEY_",
+            "CODE_ADD_MONEY_", "CODE_RESET_MONEY",
             "CODE_ADD_GOLD_", "CODE_ADD_DIAMOND_", "CODE_ADD_PARTS_", "CODE_ADD_RS1_", "CODE_ADD_RS2_", "CODE_ADD_RS3_",
             "CODE_SET_GOLD_", "CODE_SET_DIAMOND_", "CODE_SET_PARTS_", "CODE_SET_RS1_", "CODE_SET_RS2_", "CODE_SET_RS3_",
             "CODE_ADD_SKILL_", "CODE_RESET_SKILL",
@@ -286,7 +286,7 @@ public class Dev_Editor : MonoBehaviour
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
     }
 
-    void CODE_RESET_MONEY_()
+    void CODE_RESET_MONEY()
     {
         DataManager.User_Gold = 0;
         DataManager.User_Diamond = 0;

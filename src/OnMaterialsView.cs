@@ -29,6 +29,7 @@ public class OnMaterialsView : MonoBehaviour
 	bool OnMaterial_Anything_L = false;
 	bool OnMaterial_Anything_R = false;
 	bool OnMaterial_Complete = false;
+	bool isCompleteEffectOn = false;
 
 	float colorLightFlow = 0;
 
@@ -80,7 +81,8 @@ public class OnMaterialsView : MonoBehaviour
 		// Once every needed slot is filled, the cycling gradient replaces the static red colors.
 		if (OnMaterial_Complete)
 		{
-			Timing.RunCoroutine(CompleteSlotOnEffect());
+			// One effect at a time: a running one keeps going while the slots stay filled.
+			if (!isCompleteEffectOn) Timing.RunCoroutine(CompleteSlotOnEffect());
 
 			return;
 		}
@@ -191,6 +193,7 @@ public class OnMaterialsView : MonoBehaviour
 	IEnumerator<float> CompleteSlotOnEffect()
 	{
 		colorLightFlow = 0;
+		isCompleteEffectOn = true;
 
 		// The loop ends once a refresh or deactivation clears OnMaterial_Complete.
 		while (OnMaterial_Complete)
@@ -205,5 +208,6 @@ public class OnMaterialsView : MonoBehaviour
 
 			yield return Timing.WaitForSeconds(0.02f);
 		}
+		isCompleteEffectOn = false;
 	}
 }

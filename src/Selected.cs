@@ -137,16 +137,17 @@ public class Selected
     }
 
     /// <summary>
-    /// This also nulls stat and skill, so any later Select_BMR or Refresh_BMR would fail on
-    /// InitStatus.
+    /// Clears the selection; stat and skill start empty again for a later Select_BMR.
     /// </summary>
     public static void Kill()
     {
         rawData = null;
         mData = null;
-        stat = null;
-        skill = null;
+        stat = new Status_Weapon();
+        skill = new Status_Skill();
         slot = null;
         mix = null;
+        onBMR = false;
+        onMix = false;
     }
 }

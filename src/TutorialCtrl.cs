@@ -127,7 +127,7 @@ public class TutorialCtrl : MonoBehaviour
         // This re-reads all keys, so the static progress fields are refreshed as a side effect.
         if (!Check_Tutorial())
         {
-            Destroy(Tutorial_Root);
+            Destroy(Tutorial_Root.gameObject);
             this.enabled = false;
         }
     }

@@ -116,12 +116,13 @@ public class UI_MsgWindow : MonoBehaviour{
 
     static readonly string RESET_LABEL = "ResetLabel";
     /// <summary>
-    /// _Time is in seconds and is passed to Invoke; a new label before the old one expires leaves
-    /// both ResetLabel calls pending, and the first one hides the new label early.
+    /// _Time is in seconds and is passed to Invoke; a new label cancels the old one's pending
+    /// ResetLabel.
     /// </summary>
     public void ShowMsgLabel(string _MsgTxt, float _Time, bool _EventSystemCtrl = true)
     {
         BlockEscapeKey = true;
+        CancelInvoke(RESET_LABEL);
 
         gameObject.SetActive(true);
         Label.SetActive(true);

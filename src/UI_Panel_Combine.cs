@@ -430,6 +430,11 @@ public class UI_Panel_Combine : LobbyMenuPanel{
             {
                 continue;
             }
+            // Items already put in another slot are not offered again.
+            if (System.Array.IndexOf(SelectMaterialsINum, (int)DataManager.User_BMRList[i].INumber) >= 0)
+            {
+                continue;
+            }
             if (targetMatID == DB.GetBMRmData(DataManager.User_BMRList[i]).ID )
             {
                 // active 표시 x

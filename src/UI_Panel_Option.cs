@@ -62,7 +62,7 @@ public class UI_Panel_Option : LobbyMenuPanel
 
         UI_Manager.Instance.CanvasLayer[0].SetActive(false);
         // The SFX player is enabled while the window is open so volume changes can be heard; on a
-        // saved close it is turned off again if SFX volume is 0 or below.
+        // close it is turned off again if SFX volume is 0 or below.
         SoundManager.Instance.SfxPlayer.enabled = true;
 
         LANG = OptionManager.GameLanguage;
@@ -112,6 +112,8 @@ public class UI_Panel_Option : LobbyMenuPanel
 
             SoundManager.Volume_BGM = origin_VolumeBGM;
             SoundManager.Volume_SFX = origin_VolumeSFX;
+            if (SoundManager.Volume_SFX <= 0)
+                SoundManager.Instance.SfxPlayer.enabled = false;
             OptionManager.Instance.onHUD = origin_HUD_On;
             OptionManager.Instance.onDMG = origin_DMG_On;
         }

@@ -347,13 +347,13 @@ public class UserBMRData
     }
 
     /// <summary>
-    /// Renumbers slots 1..n-1 to their index. Slot 0 keeps its INumber.
+    /// Renumbers slots 1..n-1 to their index plus one. Slot 0 keeps its INumber.
     /// </summary>
     public void TrimINumber()
     {
         //1번 BMR은 초기 BMR 부여
         for (int i = 1; i < bmrs.Length; i++)
-            bmrs[i].INumber = i;
+            bmrs[i].INumber = i + 1;
     }
 
 
@@ -497,6 +497,7 @@ public class UserShopData
         BonusWeaponSize = 0;
         BonusCriticalChance = 0;
         BonusCriticalDamage = 0;
+        BonusDurationRegen = 0;
 
         on_GetGold_2X = false;
         on_GetSoul_2X = false;

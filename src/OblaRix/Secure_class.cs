@@ -172,9 +172,7 @@ namespace OblaRix
         #region 기타
         public bool Equals(LONG other)
         {
-            // Compares array references, not values, so two LONGs built separately from the same
-            // number are not equal.
-            if (other.rD != rD) return false;
+            if (other.Value != Value) return false;
             return true;
         }
 

@@ -53,6 +53,18 @@ public class CombineTests
     }
 
     [Fact]
+    public void AnItemInOneSlotIsNotOfferedForAnotherSlotOfTheSameMaterial()
+    {
+        using (var run = AtTheCombinePanel("9998"))
+        {
+            Selected.SelectCombine.mixData.Slot[1] = 401;
+            PutMaterials(run, 1);
+            run.Do("press UI_Panel_Combine.Btn_SelectMaterialSlot 1", "wait 0.2");
+            Assert.DoesNotContain(UnityEngine.Engine.Objects, g => g.activeInHierarchy && g.name == "InvenSlot");
+        }
+    }
+
+    [Fact]
     public void CombineIsRefusedBeforeStageOneHundredAndWithoutMaterialsOrMoney()
     {
         using (var run = GameRun.Lobby(Play.TutorialDone()))

@@ -18,6 +18,7 @@ public class OblaRixTests
         LONG l = 9876543210L;
         Assert.Equal(9876543210L, (long)l);
         Assert.Equal(9876543210L, (long)new LONG(Json(l)));
+        Assert.True(new LONG(9876543210L).Equals(l));
 
         FLOAT f = 2.75f;
         Assert.Equal(2.75f, (float)f);

@@ -38,6 +38,29 @@ public class SaveTests
     }
 
     [Fact]
+    public void APendingBundleIsAppliedBeforeLoadingEndsAndThenDropped()
+    {
+        string prefs;
+        using (var run = GameRun.Lobby(Play.TutorialDone()))
+        {
+            prefs = run.Prefs;
+            Profile.SkipTutorials();
+            run.Type("add gold 4321");
+            run.Do("click Btn_Menu3", "press UI_Panel_Option.Btn_SaveCloud", "click Accpet", "wait 1", "click Ok");
+            DataManager.Instance.PreserveNewDataLoad(NPBinding.CloudServices.GetString("SaveData"));
+            run.Type("add gold 1000");
+            run.Do("quit");
+        }
+        using (var run = new GameRun(prefs))
+        {
+            run.Do("wait 15");
+            Assert.Equal(4321L, (long)DataManager.User_Gold);
+            Assert.Equal("4321", run.Text("Canvas/CanvasLayer1/TopInfo/MoneyInfo0"));
+            Assert.False(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("TEMP"));
+        }
+    }
+
+    [Fact]
     public void AFirstStartMakesANewProfile()
     {
         using (var run = GameRun.Lobby())
