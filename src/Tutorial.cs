@@ -181,7 +181,8 @@ public class Tutorial : MonoBehaviour {
                 break;
         }
 
-        Tutorial_NextInfo();
+        if (!TutorialEnd)
+            Tutorial_NextInfo();
     }
 
     IEnumerator<float> ClickInterval()
