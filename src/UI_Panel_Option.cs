@@ -102,8 +102,6 @@ public class UI_Panel_Option : LobbyMenuPanel
         if (isValueSave == true)
         {
             OptionManager.Instance.SaveOptionValues();
-            if (SoundManager.Volume_SFX <= 0)
-                SoundManager.Instance.SfxPlayer.enabled = false;
         }
         else
         {
@@ -112,11 +110,11 @@ public class UI_Panel_Option : LobbyMenuPanel
 
             SoundManager.Volume_BGM = origin_VolumeBGM;
             SoundManager.Volume_SFX = origin_VolumeSFX;
-            if (SoundManager.Volume_SFX <= 0)
-                SoundManager.Instance.SfxPlayer.enabled = false;
             OptionManager.Instance.onHUD = origin_HUD_On;
             OptionManager.Instance.onDMG = origin_DMG_On;
         }
+        if (SoundManager.Volume_SFX <= 0)
+            SoundManager.Instance.SfxPlayer.enabled = false;
 
         UI_Manager.Instance.NowOn_LobbyPanel = LobbyPanel.NONE;
         nowOnPanel = null;
