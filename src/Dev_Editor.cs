@@ -411,7 +411,7 @@ public class Dev_Editor : MonoBehaviour
     void CODE_SCORE_STANDARD_()
     {
         // The stage value is accepted only from 0 to 8000 inclusive.
-        if (inputValue > 8000 || inputValue < 0)
+        if (inputValue > GameSetting.MaxStandardStage || inputValue < 0)
         {
             AddConsoleMsg("error - input value");
             return;

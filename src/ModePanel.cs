@@ -69,7 +69,7 @@ public class ModePanel : LobbyMenuPanel
 		get
 		{
 			if (GameManager.GameMode == G_GameMode.STANDARD)
-				return Mathf.Min(8000,
+				return Mathf.Min(GameSetting.MaxStandardStage,
 					(int)DataManager.User_ScoreInfo.Standard_MaxStage + 1);
 			else
 				return (int)DataManager.User_ScoreInfo.Standard_MaxStage;
@@ -208,13 +208,13 @@ public class ModePanel : LobbyMenuPanel
 			GameManager.NowStageID = EnterAbleStage;
 		else if (GameManager.NowStageID + _AddStageNum < 1)
 			GameManager.NowStageID = 1;
-		else if (GameManager.NowStageID + _AddStageNum > 8000)
-			GameManager.NowStageID = 8000;
+		else if (GameManager.NowStageID + _AddStageNum > GameSetting.MaxStandardStage)
+			GameManager.NowStageID = GameSetting.MaxStandardStage;
 		else
 			GameManager.NowStageID += _AddStageNum;
 
-		if (GameManager.NowStageID > 8000)
-			GameManager.NowStageID = 8000;
+		if (GameManager.NowStageID > GameSetting.MaxStandardStage)
+			GameManager.NowStageID = GameSetting.MaxStandardStage;
 
 		Refresh();
 	}

@@ -82,7 +82,7 @@ public class MonsterList : MonoBehaviour
         while (GameManager.IsPlaying)
         {
             // Fail condition: 100 or more live enemies; dropping below resets the count.
-            max_Warning = (Count >= 100) ? true : false;
+            max_Warning = (Count >= GameSetting.MaxMonsterCount_MonsterFest) ? true : false;
             if(!max_Warning)
             {
                 count_Warning = 0;

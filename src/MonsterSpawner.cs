@@ -250,7 +250,7 @@ public class MonsterSpawner : MonoBehaviour
                 yield return TimingSpawner.WaitForSecondsOnInstance(0.1f);
                 // With 40 or more alive, time attack waits a full interval and retries the same
                 // wave without advancing WaveCount.
-                if (MonsterList.Count >= 40)
+                if (MonsterList.Count >= GameSetting.MaxSpawnCount)
                 {
                     yield return TimingSpawner.WaitForSecondsOnInstance(SpawnIntervalSec);
                     continue;
@@ -314,7 +314,7 @@ public class MonsterSpawner : MonoBehaviour
                 }
 
                 // 인피니티 일때만.. 40이하일때만 소환
-                if (GameManager.GameMode == G_GameMode.INFINITY && MonsterList.Count >= 40)
+                if (GameManager.GameMode == G_GameMode.INFINITY && MonsterList.Count >= GameSetting.MaxSpawnCount)
                 {
                     //일반적인 소환
                     yield return TimingSpawner.WaitForSecondsOnInstance(_spawnIntervalTime);
@@ -387,7 +387,7 @@ public class MonsterSpawner : MonoBehaviour
                 {
                     // Time attack and infinity also check the 40 cap before every single monster,
                     // not just once per wave.
-                    if (MonsterList.Count >= 40)
+                    if (MonsterList.Count >= GameSetting.MaxSpawnCount)
                     {
                         yield return TimingSpawner.WaitForSecondsOnInstance(SpawnIntervalSec_Short);
                         continue;
@@ -416,7 +416,7 @@ public class MonsterSpawner : MonoBehaviour
                 CurrentSpawnCnt++;
                 // Counts normal and hero spawns alike. The boss created in StartSpawning_Classic
                 // is not counted.
-                UI_Manager.Instance.Pnl_InGameInfo.TopInfoUpdate(3);
+                UI_Manager.Instance.Pnl_InGameInfo.TopInfoUpdate(UIIDTop.UpDate_MonsterCount);
                 jj++;
 
                 //몬스터 소환 딜레이 주고 한마리씩 소환

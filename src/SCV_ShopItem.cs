@@ -196,7 +196,7 @@ public class SCV_ShopItem : MonoBehaviour
                     // The diamond slot tests "> 1800" while the other slots test "< 1800", so at
                     // exactly 1800 the diamond entry still counts down and the countdown loop then
                     // rebuilds it.
-                    if (ShopManager.Instance.adFlowTime[0] > 1800f)
+                    if (ShopManager.Instance.adFlowTime[0] > GameSetting.FreeBuffTime)
                     {
                         btn_Purchase.enabled = true;
                         txt_Price.text = DB.DB_TextData[txtKey_AD];
@@ -215,7 +215,7 @@ public class SCV_ShopItem : MonoBehaviour
                 }
                 else if (_Data.Item == ShopItemType.FreeBuff_Duration_5X)
                 {
-                    if (ShopManager.Instance.adFlowTime[1] < 1800f)
+                    if (ShopManager.Instance.adFlowTime[1] < GameSetting.FreeBuffTime)
                     {
                         Timing.RunCoroutine(TxtCostInfoForTimer());
                         btn_Purchase.enabled = false;
@@ -232,7 +232,7 @@ public class SCV_ShopItem : MonoBehaviour
                 }
                 else if (_Data.Item == ShopItemType.FreeBuff_Gold)
                 {
-                    if (ShopManager.Instance.adFlowTime[2] < 1800f)
+                    if (ShopManager.Instance.adFlowTime[2] < GameSetting.FreeBuffTime)
                     {
                         Timing.RunCoroutine(TxtCostInfoForTimer());
                         btn_Purchase.enabled = false;
@@ -351,9 +351,9 @@ public class SCV_ShopItem : MonoBehaviour
 		{
 			if (shopData.Item == ShopItemType.Diamond)
 			{
-                if (ShopManager.Instance.adFlowTime[0] < 1800f)
+                if (ShopManager.Instance.adFlowTime[0] < GameSetting.FreeBuffTime)
 				{
-					restTime = TimeSpan.FromSeconds(1800f - ShopManager.Instance.adFlowTime[0]);
+					restTime = TimeSpan.FromSeconds(GameSetting.FreeBuffTime - ShopManager.Instance.adFlowTime[0]);
                     WBUtil.ClearBuilder(ShopManager.Instance.SB_Timer_0);
 					txt_Price.text = ShopManager.Instance.SB_Timer_0.Append(restTime.Hours).Append('h').Append(restTime.Minutes).Append('m').Append(restTime.Seconds).Append('s').ToString();
 				}
@@ -367,9 +367,9 @@ public class SCV_ShopItem : MonoBehaviour
 			}
             else if (shopData.Item == ShopItemType.FreeBuff_Duration_5X)
             {
-                if (ShopManager.Instance.adFlowTime[1] < 1800f)
+                if (ShopManager.Instance.adFlowTime[1] < GameSetting.FreeBuffTime)
                 {
-                    restTime = TimeSpan.FromSeconds(1800f - ShopManager.Instance.adFlowTime[1]);
+                    restTime = TimeSpan.FromSeconds(GameSetting.FreeBuffTime - ShopManager.Instance.adFlowTime[1]);
                     WBUtil.ClearBuilder(ShopManager.Instance.SB_Timer_1);
                     txt_Price.text = ShopManager.Instance.SB_Timer_1.Append(restTime.Hours).Append('h').Append(restTime.Minutes).Append('m').Append(restTime.Seconds).Append('s').ToString();
                 }
@@ -381,9 +381,9 @@ public class SCV_ShopItem : MonoBehaviour
             }
             else if (shopData.Item == ShopItemType.FreeBuff_Gold)
             {
-                if (ShopManager.Instance.adFlowTime[2] < 1800f)
+                if (ShopManager.Instance.adFlowTime[2] < GameSetting.FreeBuffTime)
                 {
-                    restTime = TimeSpan.FromSeconds(1800f - ShopManager.Instance.adFlowTime[2]);
+                    restTime = TimeSpan.FromSeconds(GameSetting.FreeBuffTime - ShopManager.Instance.adFlowTime[2]);
                     WBUtil.ClearBuilder(ShopManager.Instance.SB_Timer_2);
                     txt_Price.text = ShopManager.Instance.SB_Timer_2.Append(restTime.Hours).Append('h').Append(restTime.Minutes).Append('m').Append(restTime.Seconds).Append('s').ToString();
                 }

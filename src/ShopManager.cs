@@ -151,7 +151,7 @@ public class ShopManager : MonoBehaviour {
         }
 
         // 인벤토리 용량 한계 확인
-        if (DataManager.User_InventorySize >= 100) {
+        if (DataManager.User_InventorySize >= GameSetting.Inventory_MaxSize) {
             // Inventory size is capped at 100 slots. At 100 or more, nothing is charged.
             UI_MsgWindow.Instance.ShowMsgBox_OK(DB.DB_TextData[keyMaxInven]);
             return;
@@ -492,17 +492,17 @@ public class ShopManager : MonoBehaviour {
         while (true) {
             
             adFlowTime[0] = (float)(DateTime.Now - DataManager.User_ShopData.Timer0_FreeDia).TotalSeconds;
-            isOn_GetDiamondAble = adFlowTime[0] > 1800;
+            isOn_GetDiamondAble = adFlowTime[0] > GameSetting.FreeBuffTime;
 
             adFlowTime[1] = (float)(DateTime.Now - DataManager.User_ShopData.Timer1_Duration).TotalSeconds;
-            isOn_BuffDuration = adFlowTime[1] < 1800;
+            isOn_BuffDuration = adFlowTime[1] < GameSetting.FreeBuffTime;
             if(check_Buff_Duration != isOn_BuffDuration) {
                 check_Buff_Duration = isOn_BuffDuration;
                 UI_Manager.Instance.Pnl_InGameInfo.UpdateBuff(0);
             }
 
             adFlowTime[2] = (float)(DateTime.Now - DataManager.User_ShopData.Timer2_Gold).TotalSeconds;
-            isOn_BuffGold = adFlowTime[2] < 1800;
+            isOn_BuffGold = adFlowTime[2] < GameSetting.FreeBuffTime;
             if (check_Buff_Gold != isOn_BuffGold) {
                 check_Buff_Gold = isOn_BuffGold;
                 UI_Manager.Instance.Pnl_InGameInfo.UpdateBuff(1);

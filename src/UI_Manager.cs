@@ -451,7 +451,7 @@ public class UI_Manager : MonoBehaviour
 
         int nextStageID = GameManager.NowStageID + 1;
         // Stops at 7999, so the stage ID never reaches 8000.
-        if (nextStageID < 8000)
+        if (nextStageID < GameSetting.MaxStandardStage)
             GameManager.NowStageID = nextStageID; // 최대 스테이지까지만 증가
 
         Pnl_InGameMenu.Hide();

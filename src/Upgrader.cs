@@ -16,7 +16,7 @@ public class Upgrader {
     public bool GetCheckUpgradeAble(UpgradeType _type, BMR_RawData _rawData, BMR_mData _mData) {
         switch(_type) {
             case UpgradeType.LevelUp:
-                return (int)_rawData.Lv_Base < 10000;
+                return (int)_rawData.Lv_Base < GameSetting.MaxBMRsLevel;
             case UpgradeType.GradeUp:
                 return (int)_rawData.Grade < 10;
             case UpgradeType.TypeChange:

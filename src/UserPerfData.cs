@@ -197,7 +197,7 @@ public class UserAccountData
         RSoul1 = 0;
         RSoul2 = 0;
         RSoul3 = 0;
-        InvenSize = 15;
+        InvenSize = GameSetting.Inventory_DefaultSize;
         AttendanceCount = 0;
         // A new account counts as having attended on the current local date.
         LastAttendanceDay = new AttendanceTime(DateTime.Now);
