@@ -12,7 +12,7 @@ public class AppStart : MonoBehaviour
 
         Input.multiTouchEnabled = false;
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void OnApplicationQuit()

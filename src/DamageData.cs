@@ -52,15 +52,15 @@ public class DamageData
 
         DmgInfo.Add(_Type, _Damage);
         // Skill hits take crit stats from the equipped weapon, not from any argument.
-        Per_Cri = (float)BMR.Instance.Status_Equiped.Critical_Per;
-        Dmg_Cri = (float)BMR.Instance.Status_Equiped.Critical_Dmg;
+        Per_Cri = BMR.Instance.Status_Equiped.Critical_Per;
+        Dmg_Cri = BMR.Instance.Status_Equiped.Critical_Dmg;
     }
 
     public void InitData(Status_Weapon _data)
     {
         isMiss = false;
-        Per_Cri = (float)_data.Critical_Per;
-        Dmg_Cri = (float)_data.Critical_Dmg;
+        Per_Cri = _data.Critical_Per;
+        Dmg_Cri = _data.Critical_Dmg;
 
         DmgInfo.Clear();
         // Only the equipped weapon's own damage types are filled in, with amounts read from _data

@@ -187,7 +187,7 @@ public class DataManager : MonoBehaviour
             }
             AppLoading.Instance.UpdateLoadProgress(THIS, 10);
 
-            string data = ((string)ObscuredPrefs.GetString("TEMP"));
+            string data = ObscuredPrefs.GetString("TEMP");
 
             isProcessing = true;
             Timing.RunCoroutine(DataLoad_TEMP(data));

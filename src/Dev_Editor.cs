@@ -277,9 +277,9 @@ public class Dev_Editor : MonoBehaviour
     void CODE_ADD_MONEY_()
     {
         // Adds the same amount to all six currencies, then saves once.
-        DataManager.User_Gold += (long)inputValue;
-        DataManager.User_Diamond += (long)inputValue;
-        DataManager.User_Parts += (long)inputValue;
+        DataManager.User_Gold += inputValue;
+        DataManager.User_Diamond += inputValue;
+        DataManager.User_Parts += inputValue;
         DataManager.User_RefinedSoul_3 += inputValue;
         DataManager.User_RefinedSoul_2 += inputValue;
         DataManager.User_RefinedSoul_1 += inputValue;
@@ -299,19 +299,19 @@ public class Dev_Editor : MonoBehaviour
 
     void CODE_ADD_GOLD_()
     {
-        DataManager.User_Gold += (long)inputValue;
+        DataManager.User_Gold += inputValue;
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
     }
 
     void CODE_ADD_DIAMOND_()
     {
-        DataManager.User_Diamond += (long)inputValue;
+        DataManager.User_Diamond += inputValue;
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
     }
 
     void CODE_ADD_PARTS_()
     {
-        DataManager.User_Parts += (long)inputValue;
+        DataManager.User_Parts += inputValue;
         DataManager.Instance.SaveUserData(SaveDataType.AccountData);
     }
 

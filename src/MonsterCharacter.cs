@@ -305,7 +305,7 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
     private Mob_State RandomNextAction()
     {
         Mob_State _s = Mob_State.IDLE;
-        int _s2 = System.Convert.ToInt32(Skill1 == MonsterSkill.NONE ? 2 : 3);
+        int _s2 = Skill1 == MonsterSkill.NONE ? 2 : 3;
         while (true)
         {
             _s = (Mob_State)Random.Range(0, _s2);
@@ -841,7 +841,6 @@ public class MonsterStatus // hp, 방어, 방어력, 저항력
 
     public void InitStatus(MonsterData _data, int _StageID = -1)
     {
-        var _mode = GameManager.GameMode;
         Reg_Type = _data.RegT;
         Type = _data.MobType;
         int _NowStageID = _StageID;
@@ -855,9 +854,7 @@ public class MonsterStatus // hp, 방어, 방어력, 저항력
         // Integer division: each full 100 stages adds 1 percent resistance, so stage 250 adds
         // 0.02.
         float _f = (_NowStageID / 100) * 0.01f;
-        float _f2 = _data.RegV;
-
-        _f += _f2;
+        _f += _data.RegV;
         // Resistance cap of 0.95 at init; the damage code caps the buffed value at 0.99.
         if (_f > 0.95f)
             _f = 0.95f;

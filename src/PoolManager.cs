@@ -79,7 +79,7 @@ public class PoolManager : MonoBehaviour {
 			return obj;
 		}
 
-		GameObject LoadObj = Instantiate (Resources.Load (_Path + _PrefabName) as GameObject) as GameObject;
+		GameObject LoadObj = Instantiate (Resources.Load (_Path + _PrefabName) as GameObject);
 		if (_Parents != null) {
 			LoadObj.transform.SetParent (_Parents);
 		}

@@ -43,9 +43,9 @@ public class PrefData_Acc
         this.InvenSize = (int)_data.InvenSize;
         // Only year, month and day of the last attendance are kept, so any time of day is lost on
         // save.
-        this.LastDay_Year = (int)_data.LastAttendanceDay.Year;
-        this.LastDay_Month = (int)_data.LastAttendanceDay.Month;
-        this.LastDay_Day = (int)_data.LastAttendanceDay.Day;
+        this.LastDay_Year = _data.LastAttendanceDay.Year;
+        this.LastDay_Month = _data.LastAttendanceDay.Month;
+        this.LastDay_Day = _data.LastAttendanceDay.Day;
         this.AttendanceCount = (int)_data.AttendanceCount;
     }
 }

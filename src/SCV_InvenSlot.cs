@@ -55,7 +55,7 @@ public class SCV_InvenSlot : MonoBehaviour
 	public void CheckEquip()
 	{
 		// The equip flag is stored as an integer where 1 means equipped.
-		bool isEquip = (int)data.isEquip == 1;
+		bool isEquip = data.isEquip == 1;
 
 		if (isEquip)
 		{

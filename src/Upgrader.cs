@@ -80,7 +80,7 @@ public class Upgrader {
                 // With rarity 1 and grade 2, nt = 5000, g = 5000 + 40000 = 45000, d = 200 and s =
                 // 2000. Grade 0 would shift by -1, which C# masks to 31.
                 nt <<= (int)_rawData.Grade-1;
-                g = (nt * (int)rarity * (int)rarity) + (n2 * (int)_rawData.Grade * (int)_rawData.Grade);
+                g = (nt * rarity * rarity) + (n2 * (int)_rawData.Grade * (int)_rawData.Grade);
                 d = (int)_rawData.Grade * rarity * 100;
 
                 int n1 = 1000;

@@ -16,7 +16,7 @@ namespace OblaRix
 
         public BOOL(bool value)
         {
-            this.rD = value ? UnityEngine.Random.Range(0, (int)OblaRix.ProtectValue.HIDDEN_B) : UnityEngine.Random.Range((int)OblaRix.ProtectValue.HIDDEN_B, 255);
+            this.rD = value ? UnityEngine.Random.Range(0, OblaRix.ProtectValue.HIDDEN_B) : UnityEngine.Random.Range(OblaRix.ProtectValue.HIDDEN_B, 255);
         }
         /// <summary>
         /// The raw number is taken as is, so a value outside 0 to 254 still reads by the HIDDEN_B
@@ -30,7 +30,7 @@ namespace OblaRix
         public bool Value
         {
             get { return rD < ProtectValue.HIDDEN_B; }
-            set { this.rD = value ? UnityEngine.Random.Range(0, (int)OblaRix.ProtectValue.HIDDEN_B) : UnityEngine.Random.Range((int)OblaRix.ProtectValue.HIDDEN_B, 255); }
+            set { this.rD = value ? UnityEngine.Random.Range(0, OblaRix.ProtectValue.HIDDEN_B) : UnityEngine.Random.Range(OblaRix.ProtectValue.HIDDEN_B, 255); }
         }
 
         public static implicit operator BOOL(bool value)

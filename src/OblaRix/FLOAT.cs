@@ -22,9 +22,9 @@ namespace OblaRix
             this.rD = BitConverter.GetBytes(value);
             // The hidden byte must be saved before DataProcessing, since the mask overwrites its
             // slot afterwards.
-            this.hV = this.rD[(int)ProtectValue.HIDDEN_IDX_FLOAT];
+            this.hV = this.rD[ProtectValue.HIDDEN_IDX_FLOAT];
             DataProcessing(ref rD);
-            this.rD[(int)ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
+            this.rD[ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
         }
         /// <summary>
         /// Expects json[0] to hold the four stored bytes and json[1] the hidden byte, already in
@@ -38,7 +38,7 @@ namespace OblaRix
                 rD[i] = (byte)json[0][i].AsInt;
             }
             hV = (byte)json[1].AsInt;
-            rD[(int)ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
+            rD[ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
         }
 
         public float Value
@@ -86,7 +86,7 @@ namespace OblaRix
             _d[_d.Length - 1] = b0;
             _d[0] = b3;
 
-            _d[(int)OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = hV;
+            _d[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = hV;
         }
         /// <summary>
         /// Hides the byte before swapping, so the hidden index refers to the unswapped layout; the
@@ -97,10 +97,10 @@ namespace OblaRix
             byte b0 = _d[0];
             byte b3 = _d[_d.Length - 1];
 
-            hV = _d[(int)OblaRix.ProtectValue.HIDDEN_IDX_FLOAT];
+            hV = _d[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT];
             rD = _d;
 
-            rD[(int)OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
+            rD[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
 
             rD[rD.Length - 1] = b0;
             rD[0] = b3;

@@ -22,11 +22,11 @@ namespace OblaRix
 			rD = BitConverter.GetBytes (value);
 
             // Read before the swap, so hV holds the unswapped byte that decoding puts back.
-            hV = this.rD [(int)ProtectValue.HIDDEN_IDX_INT];
+            hV = this.rD [ProtectValue.HIDDEN_IDX_INT];
 
             this.DataProcessing (ref this.rD);
 
-            rD [(int)ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
+            rD [ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace OblaRix
                 this.rD[i]  	= (byte)(json[0][i].AsInt);
             }
             this.hV 	= (byte)(json[1].AsInt);
-            rD [(int)ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
+            rD [ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
         }
 
 		public int Value
@@ -86,18 +86,18 @@ namespace OblaRix
             _d [_d.Length - 1] = first;
             _d [0] = last;
 
-            _d [(int)ProtectValue.HIDDEN_IDX_INT] = hV;
+            _d [ProtectValue.HIDDEN_IDX_INT] = hV;
         }
 
         private void DataProcessing(byte[] _d)
         {
             byte first = _d [0];
             byte last = _d [_d.Length - 1];
-            this.hV = _d [(int)ProtectValue.HIDDEN_IDX_INT];
+            this.hV = _d [ProtectValue.HIDDEN_IDX_INT];
 
             this.rD = _d;
 
-            this.rD [(int)ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
+            this.rD [ProtectValue.HIDDEN_IDX_INT] = ProtectValue.HIDDEN_MASKVALUE;
 
             this.rD [this.rD.Length - 1] = first;
             this.rD [0] = last;
@@ -133,7 +133,7 @@ namespace OblaRix
 
         public static explicit operator LONG(INT value)
         {
-            long v = (long)value.Value;
+            long v = value.Value;
             LONG l = new LONG (v);
 
             return l;
