@@ -87,8 +87,8 @@ public class CombineCreator
                 // On failure each material loses 50 to 99 levels, split by the number of used
                 // slots, with level 1 as the floor; with 2 slots that is 25 to 49 levels per
                 // material.
-                int nan = Random.Range(50, 100) / slotCount;
-                raw.Lv_Base -= nan;
+                int levelLoss = Random.Range(50, 100) / slotCount;
+                raw.Lv_Base -= levelLoss;
                 if (raw.Lv_Base < 1)
                     raw.Lv_Base = 1;
             }

@@ -126,13 +126,13 @@ public class DB
 
     private static WB_Json.JSONNode GetJSON(string _Dir)
     {
-        TextAsset txt1 = Resources.Load(_Dir) as TextAsset;
+        TextAsset textAsset = Resources.Load(_Dir) as TextAsset;
 
-        // Throws if the resource is missing, because txt1 is then null.
-        WB_Json.JSONNode json = WB_Json.JSON.Parse(txt1.text);
+        // Throws if the resource is missing, because textAsset is then null.
+        WB_Json.JSONNode json = WB_Json.JSON.Parse(textAsset.text);
 
         // The parsed tree no longer needs the text asset, so it is released before returning.
-        Resources.UnloadAsset(txt1);
+        Resources.UnloadAsset(textAsset);
 
         return json;
     }

@@ -305,10 +305,10 @@ public class MonsterCharacter : MonoBehaviour, System.IEquatable<MonsterCharacte
     private Mob_State RandomNextAction()
     {
         Mob_State _s = Mob_State.IDLE;
-        int _s2 = Skill1 == MonsterSkill.NONE ? 2 : 3;
+        int actionCount = Skill1 == MonsterSkill.NONE ? 2 : 3;
         while (true)
         {
-            _s = (Mob_State)Random.Range(0, _s2);
+            _s = (Mob_State)Random.Range(0, actionCount);
             if (_s == Mob_State.SKILL && !SkillUseAble)
                 continue;
 

@@ -28,17 +28,17 @@ public class Skill_Dot2 : Skill
         Tr.localPosition = Vector3.zero;
         MaxTime = _Time;
         Type = _Type;
-        float valu = 0f;
+        float damage = 0f;
         switch (Type)
         {
             case DMG_Type.FIRE:
-                valu = Target.MAX_HP * 0.02f;
+                damage = Target.MAX_HP * 0.02f;
                 SFX.PlaySFX("s_dot_burn");
                 break;
             case DMG_Type.EARTH:
                 // Poison scales with total equipped damage times this skill's value; fire instead
                 // takes 2% of the target's max HP per tick, so 1000 max HP gives 20.
-                valu = BMR.Instance.Status_Equiped.GetAllTotalDamageValue() * BMR.Instance.Status_Skill.Skills[SkillIdx].Value;
+                damage = BMR.Instance.Status_Equiped.GetAllTotalDamageValue() * BMR.Instance.Status_Skill.Skills[SkillIdx].Value;
                 SFX.PlaySFX("s_dot_poison");
                 break;
             default:
@@ -46,7 +46,7 @@ public class Skill_Dot2 : Skill
                 // object is never returned to the pool from here.
                 return;
         }
-        DmgData.DmgInfo.Add(Type, valu);
+        DmgData.DmgInfo.Add(Type, damage);
         // Materials are indexed by element minus one, so element values are expected to start at
         // 1.
         PSR.material = EffectManager.Instance.BasicMaterials[(byte)Type - 1];

@@ -68,9 +68,9 @@ public class Skill_NatureForce : Skill
             // One poison effect per live monster, running for this skill's duration with EARTH
             // damage.
             Skill dot = SkillManager.Instance.SkillCastOn(PREFAB_POISON, SkillIdx, false);
-            MonsterCharacter tget = MonsterList.LiveMonsterList[a];
-            tget.DamagedByBMRSkill(SkillIdx);
-            dot.ActiveAt(tget, DMG_Type.EARTH, SkillManager.GetTime(SkillIdx));
+            MonsterCharacter target = MonsterList.LiveMonsterList[a];
+            target.DamagedByBMRSkill(SkillIdx);
+            dot.ActiveAt(target, DMG_Type.EARTH, SkillManager.GetTime(SkillIdx));
         }
     }
     /// <summary>

@@ -103,8 +103,8 @@ public class UI_Panel_Combine : LobbyMenuPanel{
 
     public override void Show() {
 
-        var ear = UI_Manager.Instance;
-        ear.CanvasLayer[0].SetActive(false);
+        var uiManager = UI_Manager.Instance;
+        uiManager.CanvasLayer[0].SetActive(false);
 
         // Tap On Off
         for (int i = 0; i < 4; i++) {
@@ -121,11 +121,11 @@ public class UI_Panel_Combine : LobbyMenuPanel{
     public override void Hide() {
 
         nowOnPanel = null;
-        var ear = UI_Manager.Instance;
-        ear.NowOn_LobbyPanel = LobbyPanel.NONE;
-        ear.Btn_Close.SetActive(false);
+        var uiManager = UI_Manager.Instance;
+        uiManager.NowOn_LobbyPanel = LobbyPanel.NONE;
+        uiManager.Btn_Close.SetActive(false);
 
-        ear.CanvasLayer[0].SetActive(true);
+        uiManager.CanvasLayer[0].SetActive(true);
         Selected.Select_MIX(false,null);
         base.Hide();
     }
@@ -322,8 +322,8 @@ public class UI_Panel_Combine : LobbyMenuPanel{
     /// </summary>
     IEnumerator<float> PlayCombineAnim(BMR_RawData newBMR,bool success)
     {
-        var ear = UI_Manager.Instance;
-        ear.Btn_Close.SetActive(false);
+        var uiManager = UI_Manager.Instance;
+        uiManager.Btn_Close.SetActive(false);
 
         SFX.Play_SFX_UI("ui_mix_start");
 
@@ -408,8 +408,8 @@ public class UI_Panel_Combine : LobbyMenuPanel{
     public void Btn_CloseResultCombine() {
         isPlayingCombine = false;
         Obj_CombineResultPnl.gameObject.SetActive(false);
-        var ear = UI_Manager.Instance;
-        ear.Btn_Close.SetActive(true);
+        var uiManager = UI_Manager.Instance;
+        uiManager.Btn_Close.SetActive(true);
     }
 
     // = = = = inventory

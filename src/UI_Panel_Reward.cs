@@ -100,15 +100,15 @@ public class UI_Panel_Reward : LobbyMenuPanel
 
     public void CheckAnyGetAbleReward()
     {
-        bool iscag = false;
+        bool anyRewardGetAble = false;
         for (int i = 0; i < ScvItems.Count; i++)
             if (ScvItems[i].IsGetRewardAble())
             {
-                iscag = true;
+                anyRewardGetAble = true;
                 break;
             }
 
         // Drives the reward button animation flag; true if any item has a collectable reward.
-        RewardBtnAnim.SetBool(ANIMKEY, iscag);
+        RewardBtnAnim.SetBool(ANIMKEY, anyRewardGetAble);
     }
 }

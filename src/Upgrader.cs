@@ -62,12 +62,12 @@ public class Upgrader {
         switch(_type) {
             case UpgradeType.LevelUp:
                 int stdGold = 10;
-                int gl = 400;
-                int std = 2;
-                // Worked example: rarity 2 at level 50 gives std = 4, so g = 400*50 + 50*10*4*2 =
+                int goldPerLevel = 400;
+                int rarityFactor = 2;
+                // Worked example: rarity 2 at level 50 gives rarityFactor = 4, so g = 400*50 + 50*10*4*2 =
                 // 24000. Every 100th level also costs 100 diamonds.
-                std <<= rarity-1;
-                g = (gl * (int)_rawData.Lv_Base) + ((int)_rawData.Lv_Base * stdGold * std * rarity);
+                rarityFactor <<= rarity-1;
+                g = (goldPerLevel * (int)_rawData.Lv_Base) + ((int)_rawData.Lv_Base * stdGold * rarityFactor * rarity);
 
                 if((int)_rawData.Lv_Base%100 == 0 && (int)_rawData.Lv_Base != 0)
                     d = 100;
@@ -75,19 +75,19 @@ public class Upgrader {
                 break;
 
             case UpgradeType.GradeUp:
-                int nt = 2500;
-                int n2 = 10000;
-                // With rarity 1 and grade 2, nt = 5000, g = 5000 + 40000 = 45000, d = 200 and s =
+                int gradeGold = 2500;
+                int gradeSquareGold = 10000;
+                // With rarity 1 and grade 2, gradeGold = 5000, g = 5000 + 40000 = 45000, d = 200 and s =
                 // 2000. Grade 0 would shift by -1, which C# masks to 31.
-                nt <<= (int)_rawData.Grade-1;
-                g = (nt * rarity * rarity) + (n2 * (int)_rawData.Grade * (int)_rawData.Grade);
+                gradeGold <<= (int)_rawData.Grade-1;
+                g = (gradeGold * rarity * rarity) + (gradeSquareGold * (int)_rawData.Grade * (int)_rawData.Grade);
                 d = (int)_rawData.Grade * rarity * 100;
 
-                int n1 = 1000;
+                int soulCost = 1000;
                 for(int i=0; i<(int)_rawData.Grade-1; i++) {
-                    n1 *= 2;
+                    soulCost *= 2;
                 }
-                s = n1 * rarity * rarity;
+                s = soulCost * rarity * rarity;
                 break;
 
             case UpgradeType.TypeChange:

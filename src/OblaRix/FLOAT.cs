@@ -80,11 +80,11 @@ namespace OblaRix
         /// </summary>
         private void DataProcessing(ref byte[] _d)
         {
-            byte b0 = _d[0];
-            byte b3 = _d[_d.Length - 1];
+            byte first = _d[0];
+            byte last = _d[_d.Length - 1];
 
-            _d[_d.Length - 1] = b0;
-            _d[0] = b3;
+            _d[_d.Length - 1] = first;
+            _d[0] = last;
 
             _d[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = hV;
         }
@@ -94,16 +94,16 @@ namespace OblaRix
         /// </summary>
         private void DataProcessing(byte[] _d)
         {
-            byte b0 = _d[0];
-            byte b3 = _d[_d.Length - 1];
+            byte first = _d[0];
+            byte last = _d[_d.Length - 1];
 
             hV = _d[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT];
             rD = _d;
 
             rD[OblaRix.ProtectValue.HIDDEN_IDX_FLOAT] = ProtectValue.HIDDEN_MASKVALUE;
 
-            rD[rD.Length - 1] = b0;
-            rD[0] = b3;
+            rD[rD.Length - 1] = first;
+            rD[0] = last;
         }
 
         public static implicit operator FLOAT(float value)

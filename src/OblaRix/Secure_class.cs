@@ -98,26 +98,26 @@ namespace OblaRix
         {
             // Turns a copy of the stored layout back into plain bytes by swapping the ends back
             // and restoring the hidden byte.
-            byte temp = _d[0];
-            byte temp2 = _d[_d.Length - 1];
+            byte first = _d[0];
+            byte last = _d[_d.Length - 1];
 
-            _d[_d.Length - 1] = temp;
-            _d[0] = temp2;
+            _d[_d.Length - 1] = first;
+            _d[0] = last;
             _d[ProtectValue.HIDDEN_IDX_LONG] = hV;
         }
         private void DataProcessing(byte[] _d)
         {
             // Turns plain bytes into the stored layout in place and keeps them as rD. The hidden
             // byte moves to hV before masking, then the ends swap.
-            byte temp = _d[0];
-            byte temp2 = _d[_d.Length - 1];
+            byte first = _d[0];
+            byte last = _d[_d.Length - 1];
 
             hV = _d[ProtectValue.HIDDEN_IDX_LONG];
             rD = _d;
             rD[ProtectValue.HIDDEN_IDX_LONG] = ProtectValue.HIDDEN_MASKVALUE;
 
-            rD[rD.Length - 1] = temp;
-            rD[0] = temp2;
+            rD[rD.Length - 1] = first;
+            rD[0] = last;
         }
         #endregion
         #region 캐스팅
