@@ -20,7 +20,7 @@ public class CoroutineKeyward
     /// <summary>
     /// This waits until the save finishes, meaning IsSaveDone is true.
     /// </summary>
-    public static WaitUntil WAIT_SAVEDONE = new WaitUntil(() => { bool Save_End = true; return DataManager.IsSaveDone == Save_End;});
+    public static WaitUntil WAIT_SAVEDONE = new WaitUntil(() => DataManager.IsSaveDone == true);
 
     #region TAG
     /// <summary>

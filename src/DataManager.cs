@@ -17,7 +17,7 @@ public class DataManager : MonoBehaviour
     public bool DontSave = false;
 
     [SerializeField]
-    private bool[] loaded = new bool[5];
+    private bool[] ld = new bool[5];
 
     /// <summary>
     /// The stored ID is the login type name followed by the given value, so "abc" under Local
@@ -102,7 +102,7 @@ public class DataManager : MonoBehaviour
             // True only when all five types were loaded through LoadPlayerData, which is the only
             // place that sets these flags. The TEMP and new-profile paths leave them false, so
             // OnApplicationQuit does not save in those sessions.
-            return loaded[0] && loaded[1] && loaded[2] && loaded[3] && loaded[4];
+            return ld[0] && ld[1] && ld[2] && ld[3] && ld[4];
         }
     }
 
@@ -538,7 +538,7 @@ public class DataManager : MonoBehaviour
 
     private void LoadPlayerData(SaveDataType _Type)
     {
-        // A missing key leaves that type's data untouched and its loaded flag false.
+        // A missing key leaves that type's data untouched and its ld flag false.
         string rawData = ObscuredPrefs.GetString(DefString.ToKeyString(_Type), null);
 
         if(rawData == null)
@@ -601,7 +601,7 @@ public class DataManager : MonoBehaviour
                 }
 
                 userData_Acc.ParsePrefData(savedDataAcc);
-                loaded[0] = true;
+                ld[0] = true;
                 break;
             case SaveDataType.BMRData:
                 PrefData_AllBMR savedDataBMR = new PrefData_AllBMR();
@@ -616,7 +616,7 @@ public class DataManager : MonoBehaviour
                 }
 
                 userData_BMR.ParsePrefData(savedDataBMR);
-                loaded[1] = true;
+                ld[1] = true;
                 break;
             case SaveDataType.ShopData:
                 PrefData_Shop savedDataShop = new PrefData_Shop();
@@ -649,7 +649,7 @@ public class DataManager : MonoBehaviour
                 savedDataShop.t2_s = json["t2_s"].AsInt;
 
                 userData_Shop.ParsePrefData(savedDataShop);
-                loaded[2] = true;
+                ld[2] = true;
                 break;
             case SaveDataType.ScoreData:
                 PrefData_Score savedDataScore = new PrefData_Score();
@@ -662,7 +662,7 @@ public class DataManager : MonoBehaviour
                 savedDataScore.MonsterFest_Score = json[5].AsLong;
 
                 userData_Score.ParsePrefData(savedDataScore);
-                loaded[3] = true;
+                ld[3] = true;
                 break;
             case SaveDataType.ArchivementData:
                 PrefData_Achiv savedDataArchive = new PrefData_Achiv();
@@ -709,7 +709,7 @@ public class DataManager : MonoBehaviour
                 }
 
                 userData_Archivement.ParsePrefData(savedDataArchive);
-                loaded[4] = true;
+                ld[4] = true;
                 break;
         }
     }

@@ -31,11 +31,10 @@ public static class GameSetting
     /// Gold per turn grows with the best standard stage. It adds 1 so that stage 0 still gives
     /// 1^1.12*4000+200000 = 204000.
     /// </summary>
-    public static int VariableValue_ShopGold { get { int tempInt = 0;
+    public static int VariableValue_ShopGold { get {
             float tempBase = (int)DataManager.User_ScoreInfo.Standard_MaxStage + 1;
             // The float result is cast to int. A very high stage could go past int range.
-            tempInt = (int)(Mathf.Pow(tempBase, 1.12f) * 4000 + 200000);
-            return tempInt;}}              // 보물창고 턴당 골드.
+            return (int)(Mathf.Pow(tempBase, 1.12f) * 4000 + 200000);}}              // 보물창고 턴당 골드.
 
     /// <summary>
     /// Box part bounds grow with the best stage. Stage 250 gives a max of 125 and a min of 55.

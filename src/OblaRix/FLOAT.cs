@@ -65,8 +65,7 @@ namespace OblaRix
                 {
                     Array.Reverse(data);
                 }
-                float value = BitConverter.ToSingle(data, 0);
-                return value;
+                return BitConverter.ToSingle(data, 0);
             }
             set
             {

@@ -67,8 +67,7 @@ namespace OblaRix
 					Array.Reverse (_d);
 				}
 
-				int output = BitConverter.ToInt32 (_d, 0);
-				return output;
+				return BitConverter.ToInt32 (_d, 0);
 			}
 			set
 			{
@@ -125,35 +124,24 @@ namespace OblaRix
         /// </summary>
         public static implicit operator FLOAT(INT value)
         {
-            int v = value.Value;
-            FLOAT f = new FLOAT ((float)v);
-
-            return f;
+            return new FLOAT ((float)value.Value);
         }
 
         public static explicit operator LONG(INT value)
         {
             long v = value.Value;
-            LONG l = new LONG (v);
-
-            return l;
+            return new LONG (v);
         }
 
         public static INT operator++(INT input)
         {
             // Wraps from int.MaxValue to int.MinValue in the default unchecked context.
-            int i = input.Value + 1;
-            INT _in = new INT (i);
-
-            return _in;
+            return new INT (input.Value + 1);
         }
 
         public static INT operator--(INT input)
         {
-            int i = input.Value - 1;
-            INT _in = new INT (i);
-
-            return _in;
+            return new INT (input.Value - 1);
         }
 
         /// <summary>

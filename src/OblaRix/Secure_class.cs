@@ -123,8 +123,7 @@ namespace OblaRix
         #region 캐스팅
         public static implicit operator LONG(long value)
         {
-            LONG temp = new LONG(value);
-            return temp;
+            return new LONG(value);
         }
 
         public static implicit operator long(LONG value)
@@ -140,16 +139,12 @@ namespace OblaRix
 
         public static implicit operator FLOAT(LONG value)
         {
-            long v = value.Value;
-            FLOAT temp = new FLOAT(v);
-            return temp;
+            return new FLOAT(value.Value);
         }
 
         public static explicit operator INT(LONG value)
         {
-            int v = (int)value.Value;
-            INT temp = new INT(v);
-            return temp;
+            return new INT((int)value.Value);
         }
         #endregion
 
@@ -157,16 +152,12 @@ namespace OblaRix
         public static LONG operator ++(LONG input)
         {
             // Builds a new LONG with its own array and leaves the input unchanged.
-            long v = input.Value + 1;
-            LONG temp = new LONG(v);
-            return temp;
+            return new LONG(input.Value + 1);
         }
 
         public static LONG operator --(LONG input)
         {
-            long v = input.Value - 1;
-            LONG temp = new LONG(v);
-            return temp;
+            return new LONG(input.Value - 1);
         }
 
         #region 기타
