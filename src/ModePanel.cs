@@ -274,23 +274,23 @@ public class ModePanel : LobbyMenuPanel
 			else
 				btn_TimeAttack[i - 1].image.sprite = SpriteManager.GetWindow_UI(BTN_OFF);
 
-			bool Locked = false;
+			bool Unlocked = false;
 
 			if (i <= 4)
-				Locked = DataManager.User_ScoreInfo.Standard_MaxStage >= (i*10);
+				Unlocked = DataManager.User_ScoreInfo.Standard_MaxStage >= (i*10);
 			else
-				Locked = DataManager.User_ScoreInfo.Standard_MaxStage >= 40;
+				Unlocked = DataManager.User_ScoreInfo.Standard_MaxStage >= 40;
 
 
 			int idx = i;
 			if (idx > 4)
 				idx -= 4;
 
-			ico_Locked[i - 1].sprite = Locked
+			ico_Locked[i - 1].sprite = Unlocked
 				? SpriteManager.GetIcon_UI(DefString.Get1StringFrom1Int(idx))
 				: SpriteManager.GetIcon_UI(ICO_LOCKED);
 				
-			btn_TimeAttack[i-1].enabled = Locked;
+			btn_TimeAttack[i-1].enabled = Unlocked;
 		}
 	}
 

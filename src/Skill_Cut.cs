@@ -64,7 +64,7 @@ public class Skill_Cut : Skill
 			case DirCut.Horizon:
 				// The sound is delayed 0.5 s to line up with the sweep.
 				Invoke(PLAY, 0.5f);
-				if (MoveDir == (byte)0)
+				if (MoveDir == global::MoveDir.L_To_R)
 				{
 					Cutters[0].position = P_Horizon[0].position;
 					Cutters[0].gameObject.SetActive(true);
@@ -117,7 +117,7 @@ public class Skill_Cut : Skill
 			case DirCut.Both:
 				Invoke(PLAY, 0.5f);
 				MoveDir = (MoveDir)((byte)Random.Range(0, 2));
-				if (MoveDir == (byte)0)
+				if (MoveDir == global::MoveDir.L_To_R)
 				{
 					Cutters[0].position = P_Horizon[0].position;
 					Cutters[0].gameObject.SetActive(true);
